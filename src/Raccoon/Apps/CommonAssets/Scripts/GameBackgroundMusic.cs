@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace JalvaNor.Raccoon.Apps.CommonAssets.Scripts
+{
+    public class GameBackgroundMusic : MonoBehaviour
+    {
+        [Header("Play music from:")]
+        [SerializeField]
+        private PelriroGames _game;
+        
+        private void Start()
+        {
+            // Always stops any playing music and starts this game's music. Throws for games that
+            // have no game music entry.
+            PelriroNavigation.PlayGameBackgroundMusic(_game);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using JalvaNor.Platypus.Navigation;
+
+namespace JalvaNor.Raccoon.Apps.GuessWho
+{
+    /// <summary>
+    /// Rules screen.
+    /// </summary>
+    public class RulesScreen : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace JalvaNor.Raccoon.Apps.Pictionary
+{
+        /// <summary>
+        /// Ends a drag and compares the last frame's pointer delta with Minimum; the delta is per
+        /// frame, so a long slow swipe can still count as below it.
+        /// </summary>
+        public class SpinnerSwiped : MonoBehaviour, IDragHandler, IEndDragHandler
+        {
+                [SerializeField] private PictionaryGame _spinner;
+                private const float Minimum = 5f; //minimum move required to trigger the new pictionary
+
+                /// <summary>
+                /// Only the early return is present, so a longer swipe also leads to no action.
+                /// </summary>
+                public void OnEndDrag(PointerEventData eventData)
+                {
+                        if (eventData.delta.magnitude < Minimum)
+                                return; //moved less, cancel   
+                }
+
+                public void OnDrag(PointerEventData eventData)
+                {
+                }
+        }
+}
