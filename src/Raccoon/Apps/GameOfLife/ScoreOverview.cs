@@ -1,5 +1,4 @@
 using UnityEngine;
-using JalvaNor.Thylacine.Platform;
 
 namespace JalvaNor.Raccoon.Apps.GameOfLife
 {

@@ -5,7 +5,6 @@ using UnityEngine;
 using TMPro;
 using VoxelBusters.NativePlugins;
 
-using JalvaNor.Platypus.Camera;
 
 namespace JalvaNor.Raccoon.Apps.GuessWho
 {

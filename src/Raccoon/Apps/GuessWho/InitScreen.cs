@@ -12,7 +12,7 @@ namespace JalvaNor.Raccoon.Apps.GuessWho
         {
             // Awake runs before any Start, so AppManager is initialised before the dataset copy
             // begins.
-            AppManager.Singleton.Init();
+            GWAppManager.Singleton.Init();
         }
 
         // Use this for initialization

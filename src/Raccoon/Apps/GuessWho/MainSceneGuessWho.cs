@@ -1,5 +1,4 @@
 using UnityEngine;
-using JalvaNor.Platypus.Game;
 using JalvaNor.Platypus.Navigation;
 using UnityEngine.EventSystems;
 

@@ -1,5 +1,4 @@
 using System.Collections;
-using JalvaNor.Platypus.Analytics;
 using JalvaNor.Raccoon.Apps.Monopoly;
 using Jalvanor.Thylacine.Commons.Managers;
 using NatCamU.Core;

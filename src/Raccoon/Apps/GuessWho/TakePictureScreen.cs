@@ -1,6 +1,5 @@
 using System.Collections;
 using System.IO;
-using JalvaNor.Platypus.Analytics;
 using JalvaNor.Platypus.Navigation;
 using JalvaNor.Raccoon.Apps.Monopoly;
 using Jalvanor.Thylacine.Commons.Managers;

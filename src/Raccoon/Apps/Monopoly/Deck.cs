@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Xml;
-using Dispatch;
 using UnityEngine;
 
 namespace JalvaNor.Raccoon.Apps.Monopoly

@@ -1,4 +1,3 @@
-using JalvaNor.Platypus.Data;
 using UnityEngine;
 
 namespace JalvaNor.Raccoon.Apps.Monopoly

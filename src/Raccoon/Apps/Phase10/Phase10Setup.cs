@@ -47,9 +47,9 @@ namespace JalvaNor.Raccoon.Apps.Phase10
         public void StartGame()
         {
             // The pressed button's GameObject name picks the mode: any name containing "W" selects
-            // PhaseB, every other name PhaseA. Renaming the buttons changes the mode they start.
+            // Wild, every other name Normal. Renaming the buttons changes the mode they start.
             var isWild = EventSystem.current.currentSelectedGameObject.name.Contains("W");
-            RoundType = isWild ? RoundType.PhaseB : RoundType.PhaseA;
+            AppManager.RoundType = isWild ? RoundType.Wild : RoundType.Normal;
             Phase10Game.NewGame();
             NavigationManager.Instance.LoadScene("phase10_game");
         }

@@ -1,4 +1,3 @@
-using JalvaNor.Raccoon.Apps.Timer;
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using Jalvanor.Thylacine.Commons.Managers;
-using JalvaNor.Raccoon.Apps.Timer;
 using System;
 using TMPro;
 using UnityEngine;

@@ -1,0 +1,8 @@
+/// <summary>
+/// Theme font (and its material) of a ThemeColorTMProText.
+/// </summary>
+public enum FontType
+{
+    Main,
+    Secondary
+}

@@ -1,0 +1,11 @@
+namespace JalvaNor.Platypus.Network
+{
+    public enum DownloadState
+    {
+        NOT_STARTED,
+        STARTED,
+        CANCELLED,
+        ERROR,
+        COMPLETED
+    }
+}

@@ -1,0 +1,50 @@
+// Stand-in for UnityEngine.UI Graphic / MaskableGraphic / Image / RawImage / Text (Unity UI): keep what is set; nothing is drawn.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform))]
+    public abstract class Graphic : UIBehaviour
+    {
+        public virtual Color color { get; set; } = Color.white;
+
+        /// <summary>No canvas rebuilds here, so the mesh is never repopulated.</summary>
+        public void SetVerticesDirty() { }
+
+        /// <summary>No default (white) texture here.</summary>
+        public virtual Texture mainTexture { get { return null; } }
+
+        protected virtual void OnPopulateMesh(Mesh m) { }
+    }
+
+    public abstract class MaskableGraphic : Graphic { }
+
+    public class Image : MaskableGraphic
+    {
+        float _fillAmount = 1;
+
+        public Sprite sprite { get; set; }
+
+        /// <summary>Clamped to 0..1.</summary>
+        public float fillAmount { get { return _fillAmount; } set { _fillAmount = Mathf.Clamp01(value); } }
+
+        /// <summary>Sizes the RectTransform to the sprite's pixel size (100 pixels per unit on both sides).</summary>
+        public void SetNativeSize()
+        {
+            if (sprite == null) return;
+            var rt = (RectTransform)transform;
+            rt.anchorMax = rt.anchorMin;
+            rt.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
+        }
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        public Texture texture { get; set; }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        public virtual string text { get; set; } = "";
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using JalvaNor.Platypus.Navigation;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Test helpers that play the parts Unity plays outside the scripts: a fresh process, the scene
+/// loader setting serialized fields, and the EventSystem delivering taps.
+/// </summary>
+public static class TestHost
+{
+    private const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
+
+    /// <summary> Starts as a new process would: engine state reset, the project's static state back to its initial values, seeded randomness. </summary>
+    public static void Fresh(int seed = 1)
+    {
+        EngineHost.Reset();
+        foreach (var type in typeof(PelriroGames).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+        {
+            foreach (var field in type.GetFields(All).Where(f => f.IsStatic && !f.IsLiteral && !f.IsInitOnly))
+                field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+            if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
+        }
+        EngineHost.SetBuildScenes(typeof(Scenes).GetFields().Select(f => (string) f.GetValue(null)).ToArray());
+        UnityEngine.Random.InitState(seed);
+    }
+
+    /// <summary> Sets a (serialized) field as the scene would hand it in. </summary>
+    public static T Set<T>(this T target, string name, object value)
+    {
+        for (var t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(name, All);
+            if (f != null) { f.SetValue(f.IsStatic ? null : (object) target, value); return target; }
+        }
+        throw new MissingFieldException(target.GetType().Name, name);
+    }
+
+    /// <summary> Reads a field, private ones included. </summary>
+    public static object Get(this object target, string name)
+    {
+        for (var t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(name, All);
+            if (f != null) return f.GetValue(f.IsStatic ? null : target);
+        }
+        throw new MissingFieldException(target.GetType().Name, name);
+    }
+
+    /// <summary> A new GameObject with the component. </summary>
+    public static T Make<T>(string name = null) where T : Component
+    {
+        return new GameObject(name ?? typeof(T).Name).AddComponent<T>();
+    }
+
+    /// <summary> Delivers a tap through IPointerClickHandler, as the EventSystem would. </summary>
+    public static void Tap(IPointerClickHandler target)
+    {
+        target.OnPointerClick(new PointerEventData(EventSystem.current));
+    }
+}
