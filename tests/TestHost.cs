@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using JalvaNor.Platypus.Navigation;
@@ -15,18 +17,29 @@ public static class TestHost
 {
     private const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly;
 
+    private static Dictionary<FieldInfo, object> _initial;
+
     /// <summary> Starts as a new process would: engine state reset, the project's static state back to its initial values, seeded randomness. </summary>
     public static void Fresh(int seed = 1)
     {
         EngineHost.Reset();
-        foreach (var type in typeof(PelriroGames).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-        {
-            foreach (var field in type.GetFields(All).Where(f => f.IsStatic && !f.IsLiteral && !f.IsInitOnly))
-                field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-            if (type.TypeInitializer != null) type.TypeInitializer.Invoke(null, null);
-        }
+        // The first call, before any project code ran, records every static field's initial value.
+        if (_initial == null)
+            _initial = typeof(PelriroGames).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+                .SelectMany(t => t.GetFields(All)).Where(f => f.IsStatic && !f.IsLiteral && !f.IsInitOnly)
+                .ToDictionary(f => f, f => Copy(f.GetValue(null)));
+        foreach (var pair in _initial) pair.Key.SetValue(null, Copy(pair.Value));
         EngineHost.SetBuildScenes(typeof(Scenes).GetFields().Select(f => (string) f.GetValue(null)).ToArray());
         UnityEngine.Random.InitState(seed);
+    }
+
+    private static object Copy(object value)
+    {
+        var list = value as IList;
+        if (list == null || value is Array) return value;
+        var copy = (IList) Activator.CreateInstance(value.GetType());
+        foreach (var item in list) copy.Add(item);
+        return copy;
     }
 
     /// <summary> Sets a (serialized) field as the scene would hand it in. </summary>
