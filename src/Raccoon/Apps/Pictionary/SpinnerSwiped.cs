@@ -13,12 +13,13 @@ namespace JalvaNor.Raccoon.Apps.Pictionary
                 private const float Minimum = 5f; //minimum move required to trigger the new pictionary
 
                 /// <summary>
-                /// Only the early return is present, so a longer swipe also leads to no action.
+                /// A long enough swipe spins the wheel for a new challenge, as a tap does.
                 /// </summary>
                 public void OnEndDrag(PointerEventData eventData)
                 {
                         if (eventData.delta.magnitude < Minimum)
                                 return; //moved less, cancel   
+                        _spinner.OnSpinnerTapped();
                 }
 
                 public void OnDrag(PointerEventData eventData)
