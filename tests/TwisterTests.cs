@@ -157,8 +157,7 @@ public class TwisterTests
         BaseScene.ButtonClicked();
         Assert.True(Playing("btn_TWI"));
 
-        // TestHost.Fresh nulls this static and cannot re-run its initializer on .NET 10: put the initial value back.
-        TestHost.Make<FirstRunScreen>().Set("VariableName", "HasShownFirstRunScreen");
+        TestHost.Make<FirstRunScreen>();
         Assert.True(FirstRunScreen.ShowFirstRunscreen);
         var spinner = TestHost.Make<Spinner>();
         spinner.RotationSpeed = 2;
