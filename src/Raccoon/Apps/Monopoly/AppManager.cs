@@ -250,7 +250,7 @@ namespace JalvaNor.Raccoon.Apps.Monopoly
             set
             {
                 if (value != null)
-                    _currentPlayer = value.Position;
+                    _currentPlayer = Players.IndexOf(value);
                 _lastBidPlayer = value; }
         }
 
