@@ -198,9 +198,10 @@ public static class PelriroNavigation
         }
         else
         {
-            // Builds names such as "uno_game" from the lower-camel game name and
-            // GetSceneType(false).
-            scene = game.ToStringForLoadScene() + GetSceneType(false);
+            // Builds "<game>_firstrun" while the game's FirstRunScreen.ShowFirstRunscreen is true,
+            // else "<game>_game"; a game without a FirstRunScreen class goes to its game scene.
+            var firstRun = Type.GetType(RootNamespace + game + FirstRunClass);
+            scene = game.ToStringForLoadScene() + GetSceneType(firstRun != null && (bool) firstRun.GetProperty(FirstRunVar).GetValue(null, null));
         } 
         
         LoadScene(scene);

@@ -63,10 +63,10 @@ public class SwipeDetector : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
         if (used)
         { return false; }
 
-        // Both positions go through the main camera into viewport space, so SwipeLength is a
+        // Both screen positions go through the main camera into viewport space, so SwipeLength is a
         // fraction of the screen, e.g. 0.2 needs a move over a fifth of the view.
-        Vector3 press = Camera.main.WorldToViewportPoint(eventData.pressPosition);
-        Vector3 current = Camera.main.WorldToViewportPoint(eventData.position);
+        Vector3 press = Camera.main.ScreenToViewportPoint(eventData.pressPosition);
+        Vector3 current = Camera.main.ScreenToViewportPoint(eventData.position);
         Vector3 direction = current - press;
         // Squared lengths avoid a square root; SwipeLength 0.2 compares against 0.04.
         if (direction.sqrMagnitude > (SwipeLength * SwipeLength))

@@ -12,7 +12,7 @@ namespace JalvaNor.Raccoon.Apps.CommonAssets.Scripts.UnityComponents
         public void OnPointerClick(PointerEventData eventData)
         {
             base.OnPointerClick(eventData);
-            // An empty _alternativeGameScene falls back to the game's own "<game>_game" scene.
+            // An empty _alternativeGameScene falls back to the game's first-run or "<game>_game" scene.
             PelriroNavigation.LoadFirstRunOrGameScene(_game, _alternativeGameScene);
         }
     }
