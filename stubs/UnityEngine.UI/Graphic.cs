@@ -8,8 +8,11 @@ namespace UnityEngine.UI
     {
         public virtual Color color { get; set; } = Color.white;
 
-        /// <summary>No canvas rebuilds here, so the mesh is never repopulated.</summary>
-        public void SetVerticesDirty() { }
+        /// <summary>Stand-in member: the mesh the last rebuild filled (Unity hands it to the CanvasRenderer).</summary>
+        public Mesh populatedMesh { get; private set; }
+
+        /// <summary>Rebuilds the mesh through OnPopulateMesh at once (Unity does it before the frame renders).</summary>
+        public void SetVerticesDirty() { populatedMesh = populatedMesh ?? new Mesh(); populatedMesh.Clear(); OnPopulateMesh(populatedMesh); }
 
         /// <summary>No default (white) texture here.</summary>
         public virtual Texture mainTexture { get { return null; } }

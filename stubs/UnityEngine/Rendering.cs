@@ -53,8 +53,18 @@ namespace UnityEngine
 
     public class ParticleSystemRenderer : Renderer
     {
-        /// <summary> No particles are simulated, so the baked mesh is empty. </summary>
-        public void BakeMesh(Mesh mesh, bool useTransform) { mesh.Clear(); }
+        /// <summary> Stand-in member: the particles' mesh in local space, set by the host (nothing is simulated). </summary>
+        public Mesh particleMesh { get; set; }
+
+        /// <summary> Copies particleMesh into mesh; with useTransform moved by the renderer's position and rotation. </summary>
+        public void BakeMesh(Mesh mesh, bool useTransform)
+        {
+            mesh.Clear();
+            if (particleMesh == null) return;
+            mesh.vertices = System.Array.ConvertAll(particleMesh.vertices, v => useTransform ? transform.position + transform.rotation * v : v);
+            mesh.uv = particleMesh.uv;
+            mesh.triangles = particleMesh.triangles;
+        }
     }
 
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
