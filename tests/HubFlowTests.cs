@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection.Emit;
 using Firebase.Analytics;
 using Jalvanor.Thylacine.Commons.Managers;
 using JalvaNor.Platypus.Navigation;
@@ -14,28 +13,10 @@ using Xunit;
 
 public class HubFlowTests
 {
-    /// <summary>
-    /// TestHost.Fresh, then the project's static initializers run again: on .NET Core
-    /// TypeInitializer.Invoke does not re-run one that has run, so Fresh leaves such fields at
-    /// their defaults (e.g. the FirstRunScreen PlayerPrefs keys null). A direct call does re-run it.
-    /// </summary>
-    internal static void Fresh()
-    {
-        TestHost.Fresh();
-        foreach (var t in typeof(PelriroGames).Assembly.GetTypes().Where(t => t.TypeInitializer != null && !t.ContainsGenericParameters))
-        {
-            var cctor = new DynamicMethod("cctor", null, Type.EmptyTypes, t.Module, true);
-            var il = cctor.GetILGenerator();
-            il.Emit(OpCodes.Call, t.TypeInitializer);
-            il.Emit(OpCodes.Ret);
-            cctor.Invoke(null, null);
-        }
-    }
-
     /// <summary> A fresh app with the given scene active. </summary>
     static void Open(string scene)
     {
-        Fresh();
+        TestHost.Fresh();
         SceneManager.LoadScene(scene);
         EngineHost.Step();
     }

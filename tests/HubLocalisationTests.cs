@@ -36,7 +36,7 @@ public class HubLocalisationTests
     [Fact]
     public void LabelsShowTheTextOfTheirKeyFormattedWithTheirArgsAndAMissingKeyShowsTheKey()
     {
-        HubFlowTests.Fresh();
+        TestHost.Fresh();
 
         Assert.Equal("Player 3", Build<LocalisableText>(typeof(Text), "_key", "gameOfLife.pName", "3").GetComponent<Text>().text);
         Assert.Equal("Everyone draws 2 cards", Build<LocalisableTMP>(typeof(TextMeshPro), "_key", "uno.game.action.00.plural", "2").GetComponent<TMP_Text>().text);
@@ -47,7 +47,7 @@ public class HubLocalisationTests
     [Fact]
     public void SwitchingALanguageToggleOnChangesSavesAndRendersTheLocaleAndTheSavedLocaleIsUsedNextStart()
     {
-        HubFlowTests.Fresh();
+        TestHost.Fresh();
         var yes = Label("msgYes");
         var en = Build<LocalisationToggle>(typeof(Toggle), "_locale", "en_gb").GetComponent<Toggle>();
         var nl = Build<LocalisationToggle>(typeof(Toggle), "_locale", "nl").GetComponent<Toggle>();
@@ -59,7 +59,7 @@ public class HubLocalisationTests
         Assert.Equal("Ja", yes.text);
         Assert.True(nl.isOn && !en.isOn);
         var saved = PlayerPrefs.GetString(LanguageManager.PREFS_SAVED_LOCALE, "");
-        HubFlowTests.Fresh();
+        TestHost.Fresh();
         PlayerPrefs.SetString(LanguageManager.PREFS_SAVED_LOCALE, saved);
         Assert.Equal("Nee", Label("msgNo").text);
     }
@@ -72,7 +72,7 @@ public class HubLocalisationTests
     [InlineData(Language.MergeEnum.NONE, "a", true)]
     public void LoadingALocaleAgainMergesItsKeysByTheMergeMode(Language.MergeEnum mode, string shared, bool oldKeyKept)
     {
-        HubFlowTests.Fresh();
+        TestHost.Fresh();
         LanguageManager.Instance.LoadLanguage("{\"locale\":\"xx\",\"localisation\":{\"k\":\"a\",\"old\":\"o\"}}", mode);
 
         LanguageManager.Instance.LoadLanguage("{\"locale\":\"XX\",\"localisation\":{\"k\":\"b\",\"new\":\"n\"}}", mode);
@@ -86,7 +86,7 @@ public class HubLocalisationTests
     [Fact]
     public void ALocaleGivesRandomVariantsDecodesEscapePairsAndIsGoneOnceRemoved()
     {
-        HubFlowTests.Fresh();
+        TestHost.Fresh();
         LanguageManager.Instance.LoadLanguage(@"{""locale"":""xx"",""localisation"":{""v"":[""p"",""q"",""r""],""e"":""a\nb \""c\""\t\\d""}}", Language.MergeEnum.Keep);
 
         Assert.Equal("p,q,r", Variants("v"));

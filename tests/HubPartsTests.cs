@@ -36,7 +36,7 @@ public class HubPartsTests
     [Fact]
     public void AudioManagerPlaysResourceClipsReusesIdleSourcesAndCallsBackWhenAClipEnds()
     {
-        HubFlowTests.Fresh();
+        TestHost.Fresh();
         var audio = AudioManager.Instance;
         int ended = 0;
 
@@ -61,7 +61,7 @@ public class HubPartsTests
     [Fact]
     public void AudioManagerFadesInAndOutMutesAndPlaysAndStopsBackgroundMusic()
     {
-        HubFlowTests.Fresh();
+        TestHost.Fresh();
         var audio = AudioManager.Instance;
         var source = audio.PlayAudioFromResource("Sounds/Uno/5_seconds_countdown");
         source.volume = 0.8f;
@@ -93,7 +93,7 @@ public class HubPartsTests
     [Fact]
     public void SimpleAudioEventPlaysOneOfItsClipsAndNothingWithoutClips()
     {
-        HubFlowTests.Fresh();
+        TestHost.Fresh();
         var sound = ScriptableObject.CreateInstance<SimpleAudioEvent>();
         sound.clips = new[] {Resources.Load<AudioClip>("Sounds/Uno/big_button_idle"), Resources.Load<AudioClip>("Sounds/Uno/big_button_tap")};
         var source = TestHost.Make<AudioSource>();
@@ -111,7 +111,7 @@ public class HubPartsTests
     [Fact]
     public void ThemedImagesAndTextTakeTheirColourAndFontFromTheTheme()
     {
-        HubFlowTests.Fresh();
+        TestHost.Fresh();
 
         var colours = new[] {ColorType.None, ColorType.Main, ColorType.Secondary, ColorType.Back}.Select(c => Themed<Image, ThemeColorImage>("ColorType", c).color).ToArray();
         var text = (TextMeshProUGUI) Themed<TextMeshProUGUI, ThemeColorTMProText>("FontType", FontType.Secondary);
@@ -124,7 +124,7 @@ public class HubPartsTests
     [Fact]
     public void SwipeDetectorRaisesOneSwipeAPressInTheDominantDirectionOnceTheMovePassesTheSwipeLength()
     {
-        HubFlowTests.Fresh();
+        TestHost.Fresh();
         TestHost.Make<Camera>();
         var panel = new GameObject("Panel");
         panel.AddComponent<RectTransform>();
@@ -150,7 +150,7 @@ public class HubPartsTests
     [Fact]
     public void SwipeButtonReportsThePointerRelease()
     {
-        HubFlowTests.Fresh();
+        TestHost.Fresh();
         var button = TestHost.Make<SwipeButton>();
         int released = 0;
         button.OnRelease += () => released++;
@@ -163,7 +163,7 @@ public class HubPartsTests
     [Fact]
     public void UIParticlesBakeTheParticleMeshIntoTheGraphicEachFrameAndTheDemoWritesItsScreenshot()
     {
-        HubFlowTests.Fresh();
+        TestHost.Fresh();
         var renderer = TestHost.Make<ParticleSystemRenderer>();
         renderer.transform.position = new Vector3(1, 2, 0);
         renderer.particleMesh = new Mesh {vertices = new[] {Vector3.zero, new Vector3(1, 0, 0)}};

@@ -59,9 +59,10 @@ public class InstructionsTests
     }
 
     /// <summary> A finger pressed at the centre and lifted (x, y) world units away, as the EventSystem delivers it. </summary>
+    // x and y in tenths of the screen height, given in screen pixels.
     static void Swipe(SwipeDetector s, float x, float y = 0)
     {
-        var e = new PointerEventData(EventSystem.current) { position = new Vector2(x, y) };
+        var e = new PointerEventData(EventSystem.current) { position = new Vector2(x, y) * (Screen.height / 10f) };
         ((IPointerDownHandler)s).OnPointerDown(e);
         ((IPointerUpHandler)s).OnPointerUp(e);
     }
