@@ -17,7 +17,7 @@ namespace JalvaNor.Raccoon.Apps.GuessWho
 
         public Sprite GetSprite(bool glow = false)
         {
-            return Normal;
+            return glow ? Glow : Normal;
         }
     }
     

@@ -70,7 +70,7 @@ namespace JalvaNor.Raccoon.Apps.GuessWho {
                 // Spreads z over [0,1) by sibling index. With 4 children this gives 0, 0.25, 0.5
                 // and 0.75.
                 float z = ((float) i / _decorationsContainer.childCount);
-                _decorationsContainer.GetChild(i).localPosition.Set(null, null, z);
+                _decorationsContainer.GetChild(i).localPosition = _decorationsContainer.GetChild(i).localPosition.Set(null, null, z);
             }
         }
 
