@@ -15,8 +15,8 @@ namespace JalvaNor.Raccoon.Apps.GuessWho
 		public GameObject activePosition;
 
 		private Sprite _inactiveSprite;
-		private Sprite _spriteToUseWhenActive;
-		private Sprite _imageToUseWhenInactive;
+		[SerializeField] private Sprite _spriteToUseWhenActive;
+		[SerializeField] private Sprite _imageToUseWhenInactive;
 
 		private string imageToUseWhenInactive = string.Empty;
 		public string imageToUseWhenActive = string.Empty;

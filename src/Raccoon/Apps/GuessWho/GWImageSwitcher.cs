@@ -4,8 +4,8 @@ using UnityEngine.UI;
 namespace JalvaNor.Raccoon.Apps.GuessWho {
     public class GWImageSwitcher : MonoBehaviour {
 
-        private Sprite _shareAndroidButton;
-        private Sprite _shareIosButton;
+        [SerializeField] private Sprite _shareAndroidButton;
+        [SerializeField] private Sprite _shareIosButton;
     
         /// <summary>
         /// Android gets its own share button art. Every other platform, including the editor, gets

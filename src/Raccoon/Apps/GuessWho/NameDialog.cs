@@ -10,13 +10,20 @@ namespace JalvaNor.Raccoon.Apps.GuessWho
     public class NameDialog : MonoBehaviour
     {
         public DecoratePictureScreen _decoratePictureScreen;
+        /// <summary>
+        /// The screen's name label, which SetName leaves as it is.
+        /// </summary>
+        public TextMeshProUGUI _pictureNameLabel;
 
         /// <summary>
-        /// Names the person with the text of the input field and closes the dialog.
+        /// Names the person with the text of the input field, shows the name on the screen's label
+        /// and closes the dialog.
         /// </summary>
         public void Confirm()
         {
-            _decoratePictureScreen.SetName(GetComponentInChildren<TMP_InputField>().text);
+            string text = GetComponentInChildren<TMP_InputField>().text;
+            _decoratePictureScreen.SetName(text);
+            _pictureNameLabel.text = text;
             gameObject.SetActive(false);
         }
     }
