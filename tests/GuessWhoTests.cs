@@ -17,26 +17,6 @@ using Status = Vuforia.TrackableBehaviour.Status;
 
 public class GuessWhoTests
 {
-    /// <summary>
-    /// TestHost.Fresh, then the Guess Who static initializers run again: on .NET 10 invoking a
-    /// type initializer through reflection does nothing once it has run, so Fresh leaves e.g.
-    /// GWAppManager.Decorations null. A calli runs the initializer's body itself.
-    /// </summary>
-    static void Fresh()
-    {
-        TestHost.Fresh();
-        foreach (var type in typeof(GWAppManager).Assembly.GetTypes().Where(t => t.Namespace == typeof(GWAppManager).Namespace && t.TypeInitializer != null))
-        {
-            var method = new DynamicMethod("cctor", null, Type.EmptyTypes, type, true);
-            var il = method.GetILGenerator();
-            il.Emit(OpCodes.Ldc_I8, (long)type.TypeInitializer.MethodHandle.GetFunctionPointer());
-            il.Emit(OpCodes.Conv_I);
-            il.EmitCalli(OpCodes.Calli, CallingConventions.Standard, null, Type.EmptyTypes, null);
-            il.Emit(OpCodes.Ret);
-            ((Action)method.CreateDelegate(typeof(Action)))();
-        }
-    }
-
     // ---- the objects each scene holds, built as the scene loader would ----
 
     static GameObject Root(string name)
@@ -175,7 +155,7 @@ public class GuessWhoTests
     [Fact]
     public void AppStartClearsTheManagerCopiesTheArDataSetAndLoadsTheSecondScene()
     {
-        Fresh();
+        TestHost.Fresh();
         EngineHost.SetBuildScenes(Scenes.GUESSWHO_INITSCREEN, Scenes.GUESSWHO_MAIN);
         GWAppManager.Singleton.SetPictureTaken(new Picture(null, PictureType.Camera));
         GWAppManager.Decorations.Add(new DecorationData(null));
@@ -194,7 +174,7 @@ public class GuessWhoTests
     [Fact]
     public void CameraShotBecomesThePictureAndDecorateOpensWhenTheShutterHasClosed()
     {
-        Fresh();
+        TestHost.Fresh();
         var scene = TakePic();
         var preview = (RawImage)scene.Get("_preview");
         var shutter = (Animator)scene.Get("_shutter");
@@ -217,7 +197,7 @@ public class GuessWhoTests
     [Fact]
     public void AlbumPickBecomesThePictureAndOpensCropWhileACancelledPickChangesNothing()
     {
-        Fresh();
+        TestHost.Fresh();
         var scene = TakePic();
         var image = new Texture2D(600, 800);
 
@@ -241,7 +221,7 @@ public class GuessWhoTests
     [Fact]
     public void SnapClosesTheShuttersStoresTheCameraImageAndOpensDecorate()
     {
-        Fresh();
+        TestHost.Fresh();
         var s = Capture();
 
         s.onSnap();
@@ -260,7 +240,7 @@ public class GuessWhoTests
     [Fact]
     public void PhotoRollPathBecomesThePictureAndOpensCropWhileAnEmptyPathRestartsTheCamera()
     {
-        Fresh();
+        TestHost.Fresh();
         var s = Capture();
 
         s.OpenPhotoRoll(null);
@@ -292,7 +272,7 @@ public class GuessWhoTests
     [InlineData("InfoClick", Scenes.GUESSWHO_INSTRUCTIONS)]
     public void CaptureScreenBackAndInfoTapAndLoadTheirScenes(string button, string scene)
     {
-        Fresh();
+        TestHost.Fresh();
         EngineHost.SendMessage(Capture().gameObject, button);
         Assert.True(Played("OVERALL - button tap"));
         EngineHost.Step();
@@ -304,7 +284,7 @@ public class GuessWhoTests
     [Fact]
     public void OneTouchOrTheEditorMousePansTheCropPictureAndSaveDataKeepsItsPlacement()
     {
-        Fresh();
+        TestHost.Fresh();
         var t = CropPicture();
 
         Input.SetTouches(At(100, 100));
@@ -337,7 +317,7 @@ public class GuessWhoTests
     [Fact]
     public void TwoTouchesOrTheEditorArrowKeysTwistTheCropPictureAndRResetsIt()
     {
-        Fresh();
+        TestHost.Fresh();
         var t = CropPicture();
 
         Input.SetTouches(At(0, 0), At(100, 0));
@@ -370,7 +350,7 @@ public class GuessWhoTests
     [Fact]
     public void ACameraPictureCoversTheMaskItsNameShowsOnBothLabelsAndSavedStickersComeBack()
     {
-        Fresh();
+        TestHost.Fresh();
         var card = Card(1);
         GWAppManager.Decorations.Add(new DecorationData(card) { LocalPosition = new Vector3(1, 2, 0) });
 
@@ -389,7 +369,7 @@ public class GuessWhoTests
     [Fact]
     public void AnAlbumPictureTakesItsPlacementAndWithoutANameTheDialogAsksAndConfirmingNamesThePerson()
     {
-        Fresh();
+        TestHost.Fresh();
         var picture = new Picture(new Texture2D(800, 400), PictureType.Album)
         {
             LocalPosition = new Vector3(1, 2, 0), LocalRotation = Quaternion.Euler(0, 0, 30), LocalScale = 2
@@ -418,7 +398,7 @@ public class GuessWhoTests
     [Fact]
     public void ScanningAStickerCardHidesTheHintAndSpawnsItsStickersWithTheirSound()
     {
-        Fresh();
+        TestHost.Fresh();
         var d = Named();
         var hint = Add<ImageTrackingDialog>(d.Screen.gameObject);
         var card = Card(2);
@@ -446,7 +426,7 @@ public class GuessWhoTests
     [Fact]
     public void PressingAStickerLiftsItWithItsGlowDraggingMovesItAndReleasingSetsItBack()
     {
-        Fresh();
+        TestHost.Fresh();
         var d = Named();
         var card = Card(1);
         d.Screen.AddDecorationPrefabWithData(new DecorationData(card));
@@ -476,7 +456,7 @@ public class GuessWhoTests
     [Fact]
     public void TheBinOpensUnderAHeldStickerAndDroppingDeletesItWithItsSound()
     {
-        Fresh();
+        TestHost.Fresh();
         var d = Named();
         d.Screen.AddDecorationPrefabWithData(new DecorationData(Card(1)));
         d.Screen.AddDecorationPrefabWithData(new DecorationData(Card(1)));
@@ -509,7 +489,7 @@ public class GuessWhoTests
     [Fact]
     public void StickersSpreadTheirZBySiblingIndexKeepingXAndY()
     {
-        Fresh();
+        TestHost.Fresh();
         var d = Named();
         for (int i = 0; i < 4; i++)
             d.Screen.AddDecorationPrefabWithData(new DecorationData(Card(1)) { LocalPosition = new Vector3(i, 7, 9) });
@@ -530,7 +510,7 @@ public class GuessWhoTests
     [Fact]
     public void ShareRendersTheCardForTheShareSheetBehindTheLoadingScreen()
     {
-        Fresh();
+        TestHost.Fresh();
         var d = Named();
 
         d.Screen.ShareImage();
@@ -558,7 +538,7 @@ public class GuessWhoTests
     [Fact]
     public void HomeAndBackToTheCameraAskFirstAndInfoSavesTheStickers()
     {
-        Fresh();
+        TestHost.Fresh();
         var d = Named();
         d.Screen.AddDecorationPrefabWithData(new DecorationData(Card(1)));
 
@@ -586,7 +566,7 @@ public class GuessWhoTests
     [Fact]
     public void ButtonVisualShrinksAPressedButtonUnderAWrapperUnlessItIsNotInteractable()
     {
-        Fresh();
+        TestHost.Fresh();
         var canvas = new GameObject("Canvas", typeof(RectTransform));
         var go = new GameObject("Share", typeof(RectTransform));
         go.transform.SetParent(canvas.transform);
@@ -613,7 +593,7 @@ public class GuessWhoTests
     [Fact]
     public void AnimatedButtonMovesToItsActivePlaceWithItsActiveSpriteWhilePressed()
     {
-        Fresh();
+        TestHost.Fresh();
         var saved = EngineHost.CreatePrefab("Camera", typeof(UnityEngine.UI.Image), typeof(AnimatedButton));
         saved.transform.localPosition = new Vector3(0, 10, 0);
         var pressed = new GameObject("Pressed");
@@ -638,7 +618,7 @@ public class GuessWhoTests
     [InlineData(RuntimePlatform.IPhonePlayer, "_shareIosButton")]
     public void TheShareButtonShowsItsPlatformsSprite(RuntimePlatform platform, string field)
     {
-        Fresh();
+        TestHost.Fresh();
         Application.platform = platform;
         var saved = EngineHost.CreatePrefab("Share", typeof(UnityEngine.UI.Image), typeof(GWImageSwitcher));
         var sprites = saved.GetComponent<GWImageSwitcher>().Set("_shareAndroidButton", Spr(8, 8)).Set("_shareIosButton", Spr(8, 8));
@@ -649,7 +629,7 @@ public class GuessWhoTests
     [Fact]
     public void TheArCameraIsCreatedAtStartAndAMissingOneIsOnlyLogged()
     {
-        Fresh();
+        TestHost.Fresh();
         var prefab = EngineHost.CreatePrefab("ARCamera", typeof(Camera));
         TestHost.Make<ARCameraInstantiator>().arcamera = prefab;
         TestHost.Make<ARCameraInstantiator>();
@@ -661,7 +641,7 @@ public class GuessWhoTests
     [Fact]
     public void TheFirstRunScreenMarksItselfShown()
     {
-        Fresh();
+        TestHost.Fresh();
         Assert.True(FirstRunScreen.ShowFirstRunscreen);
         TestHost.Make<FirstRunScreen>();
         EngineHost.Step();
