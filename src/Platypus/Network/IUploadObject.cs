@@ -9,6 +9,7 @@ namespace JalvaNor.Platypus.Network
         string Url { get; }
         Coroutine UploadCoroutine { get; set; }
         bool UploadComplete { get; }
+        bool UploadCancelled { get; }
         IEnumerator Upload();
         void Cancel();
     }

@@ -106,8 +106,18 @@ namespace JalvaNor.Platypus.Network
                            "Url : " + uploadObject.Url );
             }
 
-            // Matches on runtime type and Url together and returns null when none matches.
+            // Finished or cancelled uploads are dropped first, as DownloadManager drops ended
+            // downloads, so a later upload to the same Url runs. Matches on runtime type and Url
+            // together; an object not yet tracked is added and returned itself.
+            _currentUploads.RemoveAll( v => v.UploadComplete || v.UploadCancelled );
+
             IUploadObject existingUploadObject = _currentUploads.Find( v => v.GetType() == uploadObject.GetType() && v.Url == uploadObject.Url );
+
+            if( existingUploadObject == null )
+            {
+                _currentUploads.Add( uploadObject );
+                existingUploadObject = uploadObject;
+            }
 
             return existingUploadObject;
         }
