@@ -1,4 +1,5 @@
 using JalvaNor.Platypus.Localisation;
+using JalvaNor.Platypus.Util;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -101,6 +102,7 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
 
         public void ShufflePlayers()
         {
+            playersData.Shuffle();
         }
 
         public bool PlayerColorExists(PlayerColor color)
