@@ -44,17 +44,6 @@ public class GameOfLifeTests
     Button ColorButton(PlayerColor c) { return F<Button>(_colors[(int)c], "colorButton"); }
     static bool Playing(string clip) { return AudioManager.Instance.GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip.name == clip); }
 
-    /// <summary>
-    /// TestHost.Fresh, then the initial values of the statics this area reads: on this runtime a second
-    /// TypeInitializer.Invoke does not run the initializers again, so Fresh leaves them at their defaults.
-    /// </summary>
-    static void Fresh(int seed = 1)
-    {
-        TestHost.Fresh(seed);
-        GameManager.currentPlayerIndex = -1;
-        typeof(FirstRunScreen).GetField("VariableName", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, "HasShownFirstRunScreen");
-    }
-
     static void AddPlayers(int n)
     {
         for (int i = 0; i < n; i++)
@@ -124,7 +113,7 @@ public class GameOfLifeTests
 
     void SetupWith(int players)
     {
-        Fresh();
+        TestHost.Fresh();
         AddPlayers(players);
         BuildSetup();
         EngineHost.Step();
@@ -238,7 +227,7 @@ public class GameOfLifeTests
 
     void GameWith(int players, int seed = 1)
     {
-        Fresh(seed);
+        TestHost.Fresh(seed);
         BuildGame(players);
         EngineHost.Run(6.1f);
     }
@@ -265,7 +254,7 @@ public class GameOfLifeTests
     [InlineData(4)]
     public void SetupScreenFillsKnownPlayersOpensOnlyTheNextEmptyPanelAndClearsScores(int count)
     {
-        Fresh();
+        TestHost.Fresh();
         AddPlayers(count);
         Players[0].GameScore = 30;
         BuildSetup();
@@ -373,7 +362,7 @@ public class GameOfLifeTests
     [Fact]
     public void FirstRunScreenMarksItselfShownAndItsButtonLoadsTheGame()
     {
-        Fresh();
+        TestHost.Fresh();
         var screen = TestHost.Make<FirstRunScreen>();
         EngineHost.Step();
         Assert.False(FirstRunScreen.ShowFirstRunscreen);
@@ -390,7 +379,7 @@ public class GameOfLifeTests
     [Fact]
     public void GameStartDrawsAStartPlayerTurnsTheSpinnerToHisColourShowsTheCarAndTheFirstCard()
     {
-        Fresh(5);
+        TestHost.Fresh(5);
         BuildGame(3);
         EngineHost.Step();
 
@@ -411,7 +400,7 @@ public class GameOfLifeTests
     [InlineData("gameOfLife_instructions", false)]
     public void EntryFromAnywhereButTheInstructionsReshufflesThePlayersAndStartsTheMusicLater(string from, bool reshuffled)
     {
-        Fresh();
+        TestHost.Fresh();
         BuildGame(4, from);
         EngineHost.Step();
 
@@ -426,7 +415,7 @@ public class GameOfLifeTests
     [Fact]
     public void IntroTextSlidesInThenOutAndHides()
     {
-        Fresh();
+        TestHost.Fresh();
         BuildGame(2);
         var intro = F<GameObject>(_ui, "_startText");
         Transform top = intro.transform.GetChild(0), bottom = intro.transform.GetChild(1);
@@ -610,7 +599,7 @@ public class GameOfLifeTests
     [Fact]
     public void SceneryIsRandomisedCameraAndBackgroundFollowTheCarAndTheCarShowsItsName()
     {
-        Fresh();
+        TestHost.Fresh();
         BuildGame(2);
         EngineHost.Step();
         var data = _gm.BackgroundData;
@@ -640,7 +629,7 @@ public class GameOfLifeTests
     [Fact]
     public void EditorToolsBuildTheNineSliceMeshAndTheForkData()
     {
-        Fresh();
+        TestHost.Fresh();
         var grid = TestHost.Make<ninegrid>();
         var filter = grid.gameObject.AddComponent<MeshFilter>();
         grid.MakeMesh();
