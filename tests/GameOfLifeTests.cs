@@ -42,7 +42,6 @@ public class GameOfLifeTests
     string Label(int i) { return F<TextMeshProUGUI>(_panels[i], "_nameLabel").text; }
     InputField NameField { get { return F<InputField>(_edit, "_editName"); } }
     Button ColorButton(PlayerColor c) { return F<Button>(_colors[(int)c], "colorButton"); }
-    static bool Playing(string clip) { return AudioManager.Instance.GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip.name == clip); }
 
     static void AddPlayers(int n)
     {
@@ -281,7 +280,7 @@ public class GameOfLifeTests
         Assert.Equal("Player 3", p.Name);
         Assert.DoesNotContain(Players.Take(2), q => q.CarColor == p.CarColor);
         Assert.Equal(new PegType[6], p.Pegs);
-        Assert.True(Playing("button_GOL"));
+        Assert.True(TestHost.Playing("button_GOL"));
         EngineHost.Run(1f);
         Assert.True(_edit.gameObject.activeSelf && _edit.GetComponent<CanvasGroup>().interactable);
         Assert.Equal(Vector3.one, _edit.transform.localScale);
@@ -345,7 +344,7 @@ public class GameOfLifeTests
         Assert.Equal(new[] { "P1" }, Players.Select(p => p.Name));
         Assert.Equal(new[] { "P1", "?", "?", "?" }, Enumerable.Range(0, 4).Select(Label));
         Assert.False(_start.interactable);
-        Assert.True(Playing("btn_setup_close"));
+        Assert.True(TestHost.Playing("btn_setup_close"));
     }
 
     [Fact]
@@ -355,7 +354,7 @@ public class GameOfLifeTests
 
         _setup.StartGame();
 
-        Assert.True(Playing("button_GOL"));
+        Assert.True(TestHost.Playing("button_GOL"));
         Assert.True(EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == "gameOfLife_game", 5f));
     }
 
@@ -443,7 +442,7 @@ public class GameOfLifeTests
         Assert.Equal("4", _top.AddedCards.text);
         _ui.RemoveScorePressed();
         Assert.Equal(30, p.GameScore);
-        Assert.True(Playing("tap_car"));
+        Assert.True(TestHost.Playing("tap_car"));
 
         p.PreviousScore = 160;
         _ui.AddScorePressed();

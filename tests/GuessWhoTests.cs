@@ -51,7 +51,6 @@ public class GuessWhoTests
     }
 
     static string ActiveScene { get { return SceneManager.GetActiveScene().name; } }
-    static bool Played(string clip) { return AudioManager.Instance.GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip.name == clip); }
     static Touch At(float x, float y) { return new Touch { position = new Vector2(x, y) }; }
     static PointerEventData Ptr(float x, float y, GameObject drag = null) { return new PointerEventData(EventSystem.current) { position = new Vector2(x, y), pointerDrag = drag }; }
     static Sprite Spr(int w, int h) { return Sprite.Create(new Texture2D(w, h), new Rect(0, 0, w, h), Vector2.one / 2); }
@@ -187,7 +186,7 @@ public class GuessWhoTests
         Assert.Equal(PictureType.Camera, picture.Type);
         Assert.Same(preview.texture, picture.Image);
         Assert.Equal(1280, picture.Image.width);
-        Assert.True(Played("-camera-slr-autowind-shot_cropped"));
+        Assert.True(TestHost.Playing("-camera-slr-autowind-shot_cropped"));
         float start = Time.time;
         Assert.True(EngineHost.RunUntil(() => ActiveScene == Scenes.GUESSWHO_DECORATEPICTURESCREEN, 2));
         Assert.InRange(Time.time - start, 0.24f, 0.3f);
@@ -274,7 +273,7 @@ public class GuessWhoTests
     {
         TestHost.Fresh();
         EngineHost.SendMessage(Capture().gameObject, button);
-        Assert.True(Played("OVERALL - button tap"));
+        Assert.True(TestHost.Playing("OVERALL - button tap"));
         EngineHost.Step();
         Assert.Equal(scene, ActiveScene);
     }
@@ -418,7 +417,7 @@ public class GuessWhoTests
         }
         Assert.False(hint.gameObject.activeSelf);
         Assert.Same(card, d.Sticker(5).GetDecorationData().DecorationSprite);
-        Assert.True(Played("-crowded-happy-mallets-stinger_cropped"));
+        Assert.True(TestHost.Playing("-crowded-happy-mallets-stinger_cropped"));
     }
 
     // ---- 7. hold and move ----
@@ -479,7 +478,7 @@ public class GuessWhoTests
         EngineHost.Step();
 
         Assert.Equal(1, d.Stickers.childCount);
-        Assert.True(Played("trash"));
+        Assert.True(TestHost.Playing("trash"));
         d.Manager.SaveDecorations();
         Assert.Single(GWAppManager.Decorations);
     }
@@ -543,7 +542,7 @@ public class GuessWhoTests
         d.Screen.AddDecorationPrefabWithData(new DecorationData(Card(1)));
 
         d.Screen.ReturnHome();
-        Assert.True(Played("OVERALL - button tap"));
+        Assert.True(TestHost.Playing("OVERALL - button tap"));
         NPBinding.UI.Answer(NPBinding.UI.OpenDialog.Buttons[1]);
         d.Screen.ReturnToTakePicture();
         NPBinding.UI.Answer(NPBinding.UI.OpenDialog.Buttons[0]);

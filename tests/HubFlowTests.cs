@@ -34,11 +34,6 @@ public class HubFlowTests
         return EngineHost.RunUntil(() => SceneManager.GetActiveScene().name == scene, 5f);
     }
 
-    static bool Playing(string clip)
-    {
-        return AudioManager.Instance.GetComponents<AudioSource>().Any(s => s.isPlaying && (clip == null || s.clip.name == clip));
-    }
-
     [Fact]
     public void MenuButtonOfAGameLoadsThatGamesMenuWithItsTapSound()
     {
@@ -46,7 +41,7 @@ public class HubFlowTests
 
         TestHost.Tap(Button<MenuButton>(PelriroGames.Uno).Set("_showConfirmDialog", false));
 
-        Assert.True(Playing("uno_button_tap"));
+        Assert.True(TestHost.Playing("uno_button_tap"));
         Assert.Null(NPBinding.UI.OpenDialog);
         Assert.True(Reaches("uno_main"));
     }
@@ -58,16 +53,16 @@ public class HubFlowTests
         var button = Button<TapAudioButton>(PelriroGames.Scrabble);
 
         TestHost.Tap(button);
-        Assert.True(Playing("scrabble_button"));
+        Assert.True(TestHost.Playing("scrabble_button"));
 
         EngineHost.Run(1.1f);
         TestHost.Tap(button.Set("_overrideAudio", true).Set("_overrideAudioGame", PelriroGames.Uno));
-        Assert.True(Playing("uno_button_tap"));
-        Assert.False(Playing("scrabble_button"));
+        Assert.True(TestHost.Playing("uno_button_tap"));
+        Assert.False(TestHost.Playing("scrabble_button"));
 
         EngineHost.Run(1.1f);
         TestHost.Tap(button.Set("_overrideAudioGame", (PelriroGames) 99));
-        Assert.False(Playing(null));
+        Assert.False(TestHost.Playing(null));
         Assert.Contains("Warning: No tap audio set for: 99", Debug.Logged);
     }
 

@@ -54,11 +54,6 @@ public class MonopolyTests
 
     static string Scene { get { return SceneManager.GetActiveScene().name; } }
 
-    static bool Playing(string clip)
-    {
-        return AudioManager.Instance.GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip != null && s.clip.name == clip);
-    }
-
     static string Text(LocalisableTMProUGUI label) { return label.GetComponent<TextMeshProUGUI>().text; }
 
     /// <summary> A card element in the shipped deck format. </summary>
@@ -221,7 +216,7 @@ public class MonopolyTests
 
         TestHost.Tap(button);
 
-        Assert.True(Playing("OVERALL - button tap"));
+        Assert.True(TestHost.Playing("OVERALL - button tap"));
         Assert.True(EngineHost.RunUntil(() => Scene == Scenes.MONOPOLY_PLAYERPOSITIONSCREEN, 1f));
     }
 
@@ -312,7 +307,7 @@ public class MonopolyTests
         var gaps = picks.Skip(1).Select((t, i) => t - picks[i]).ToList();
         Assert.True(gaps.Count >= 4);
         Assert.All(gaps.Skip(1).Select((g, i) => g - gaps[i]), d => Assert.True(d > 0.05f));
-        Assert.True(Playing("SETUP - who goes first winner"));
+        Assert.True(TestHost.Playing("SETUP - who goes first winner"));
         Assert.Same(Sprites().GetSprite(shown.Token.Type), token.sprite);
         Assert.Equal(shown.Color, colour.color);
         Assert.False(EngineHost.RunUntil(() => Scene == Scenes.MONOPOLY_GAMESCREEN, 3.8f));
@@ -332,7 +327,7 @@ public class MonopolyTests
         Assert.IsType(types[App.SelectedCard.Type], card.GetComponent<PlayCard>());
         Assert.True(GamePlayManager.CardShowing);
         EngineHost.Step();
-        Assert.True(Playing("GAME - card turn"));
+        Assert.True(TestHost.Playing("GAME - card turn"));
         TestHost.Tap(_deck);
         Assert.Same(card, Shown());
         EngineHost.Run(2f);
@@ -359,7 +354,7 @@ public class MonopolyTests
         Assert.Equal(title, Text(card.Title));
         Assert.Equal(text, Text(card.Text));
         Assert.Equal(type == "FREERENT", card.Title.GetComponent<TextMeshProUGUI>().color.Equals(Color.white));
-        if (sound != null) Assert.True(Playing(sound));
+        if (sound != null) Assert.True(TestHost.Playing(sound));
     }
 
     [Theory]
@@ -421,7 +416,7 @@ public class MonopolyTests
         else if (how == "card") TapCard();
         else TestHost.Tap(_badges[0].GetComponent<PlayerClick>());
 
-        Assert.True(Playing("GAME - swipe"));
+        Assert.True(TestHost.Playing("GAME - swipe"));
         EngineHost.Run(0.5f);
         Assert.Same(card, Shown());
         EngineHost.Run(0.2f);
@@ -439,7 +434,7 @@ public class MonopolyTests
         StartGame(C("SPEED", "monopoly.card.speedDice", "weight=\"0\" time=\"3\""), 0, 0, 1);
         TestHost.Tap(_deck);
         EngineHost.Run(1f);
-        Assert.True(Playing("GAME SPEEDROUND - countdown"));
+        Assert.True(TestHost.Playing("GAME SPEEDROUND - countdown"));
         TapCard();
         EngineHost.Run(0.7f);
         Assert.NotNull(Shown());
@@ -450,7 +445,7 @@ public class MonopolyTests
         var card = Shown().GetComponent<SpeedCard>();
         var end = (GameObject)card.Get("_endText");
         EngineHost.Run(1.2f);
-        Assert.True(Playing("GAME SPEEDROUND - countdown"));
+        Assert.True(TestHost.Playing("GAME SPEEDROUND - countdown"));
         Assert.False(end.activeSelf);
         Assert.Equal("Roll a double within 3 seconds and collect " + Glyph + "50.", Text(card.Text));
 
@@ -458,8 +453,8 @@ public class MonopolyTests
         Assert.True(end.activeSelf);
         Assert.False(card.Text.gameObject.activeSelf);
         Assert.Same(card.Get("_iconEnd"), card._iconStart.sprite);
-        Assert.True(Playing("GAME SPEEDROUND - stop"));
-        Assert.False(Playing("GAME SPEEDROUND - countdown"));
+        Assert.True(TestHost.Playing("GAME SPEEDROUND - stop"));
+        Assert.False(TestHost.Playing("GAME SPEEDROUND - countdown"));
         TapCard();
         EngineHost.Run(0.7f);
         Assert.Null(Shown());
@@ -495,11 +490,11 @@ public class MonopolyTests
         TestHost.Tap(_bids[2]);
         Assert.Equal("3", _bidCount.text);
         EngineHost.Run(2.9f);
-        Assert.False(Playing("GAME AUCTION - timer"));
+        Assert.False(TestHost.Playing("GAME AUCTION - timer"));
         EngineHost.Run(0.2f);
-        Assert.True(Playing("GAME AUCTION - timer"));
+        Assert.True(TestHost.Playing("GAME AUCTION - timer"));
         Assert.True(EngineHost.RunUntil(() => _sold.activeSelf, 3.1f));
-        Assert.True(Playing("GAME AUCTION  - DEAL"));
+        Assert.True(TestHost.Playing("GAME AUCTION  - DEAL"));
         TestHost.Tap(_unlock);
         EngineHost.Run(1.6f);
         Assert.Equal(Scenes.MONOPOLY_GAMEBIDDINGSCREEN, Scene);
@@ -541,11 +536,11 @@ public class MonopolyTests
     {
         StartGame(C("FREEPARKING", "monopoly.card.freeParking"), 0, 0, 1);
         Assert.Equal("GAME - ambient familyfun", AudioManager.Instance.CurrentBackgroundClip);
-        Assert.True(EngineHost.RunUntil(() => Playing("GAME - card twitch"), 5.1f));
+        Assert.True(EngineHost.RunUntil(() => TestHost.Playing("GAME - card twitch"), 5.1f));
         EngineHost.Run(1.5f);
 
         TestHost.Tap(_deck);
-        Assert.True(EngineHost.RunUntil(() => Playing("GAME - display free parking card"), 0.3f));
-        Assert.False(EngineHost.RunUntil(() => Playing("GAME - card twitch"), 8f));
+        Assert.True(EngineHost.RunUntil(() => TestHost.Playing("GAME - display free parking card"), 0.3f));
+        Assert.False(EngineHost.RunUntil(() => TestHost.Playing("GAME - card twitch"), 8f));
     }
 }

@@ -42,11 +42,6 @@ public class PictionaryTests
         return Enumerable.Range(0, n).Select(i => Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero)).ToArray();
     }
 
-    internal static bool Playing(string clip)
-    {
-        return AudioManager.Instance.GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip.name == clip);
-    }
-
     /// <summary> The game scene: wheel with pointer, mission panel (hidden), timer panel, time-up view (hidden), spin button. </summary>
     void Build(int seed)
     {
@@ -114,7 +109,7 @@ public class PictionaryTests
         Assert.True(_panel.gameObject.activeSelf);
         Assert.Equal(type, Segment());
         Assert.Equal(Challenges[type], _top.GetComponent<TextMeshProUGUI>().text);
-        Assert.True(Playing("pictionary_popup"));
+        Assert.True(TestHost.Playing("pictionary_popup"));
         EngineHost.Run(1.1f);
         Assert.Equal(_home, _timer.transform.position);
     }
@@ -146,7 +141,7 @@ public class PictionaryTests
         TestHost.Tap(_timerButton);
         var start = Time.time;
         Assert.Equal(seconds + "s", _secs.text);
-        Assert.True(Playing("xylophone_happy"));
+        Assert.True(TestHost.Playing("xylophone_happy"));
 
         EngineHost.Run(10f);
         Assert.Equal(seconds - 10, _slider.value);
@@ -164,7 +159,7 @@ public class PictionaryTests
         Assert.Equal(seconds, Time.time - start, 0);
         Assert.False(_panel.gameObject.activeSelf);
         Assert.Equal("Time's up!", _timeUpText.GetComponent<TextMeshProUGUI>().text);
-        Assert.True(Playing("pictonary_times_up"));
+        Assert.True(TestHost.Playing("pictonary_times_up"));
         Assert.False(_timer.CountingDown);
     }
 

@@ -45,11 +45,6 @@ public class ScrabbleTests
 
     private string Word { get { return string.Concat(Enumerable.Range(0, 4).Select(i => Face(i, true))); } }
 
-    private static bool Playing(string clip)
-    {
-        return AudioManager.Instance.GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip.name == clip);
-    }
-
     /// <summary> Runs until the trigger is set and returns the seconds since <paramref name="since"/>; the trigger is reset as a transition would consume it. </summary>
     private float UntilTrigger(string trigger, float since)
     {
@@ -67,7 +62,7 @@ public class ScrabbleTests
         EngineHost.Run(1.5f);
         Assert.True(_game.CountdownView.gameObject.activeSelf);
         Assert.Equal("3", _game.CountdownText.text);
-        Assert.True(Playing("klok_01"));
+        Assert.True(TestHost.Playing("klok_01"));
         string previous = null;
         var hidden = 0f;
         var spare = false;
@@ -76,7 +71,7 @@ public class ScrabbleTests
             Assert.InRange(UntilTrigger("show", hidden), 3.98f, 4.04f);
             var shown = Time.time;
             Assert.False(_game.CountdownView.gameObject.activeSelf);
-            Assert.True(Playing("4_cards"));
+            Assert.True(TestHost.Playing("4_cards"));
             var word = Word;
             spare |= word.Length < 4;
             Assert.Contains(word, words);
@@ -91,7 +86,7 @@ public class ScrabbleTests
             hidden = Time.time;
             Assert.Equal(0f, _game.TimerProgress.fillAmount);
             Assert.True(_game.CountdownView.gameObject.activeSelf);
-            Assert.True(EngineHost.RunUntil(() => Playing("4_cards_out"), 0.25f));
+            Assert.True(EngineHost.RunUntil(() => TestHost.Playing("4_cards_out"), 0.25f));
         }
         Assert.True(spare);
     }

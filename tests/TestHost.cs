@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Jalvanor.Thylacine.Commons.Managers;
 using JalvaNor.Platypus.Navigation;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -68,6 +69,12 @@ public static class TestHost
     public static T Make<T>(string name = null) where T : Component
     {
         return new GameObject(name ?? typeof(T).Name).AddComponent<T>();
+    }
+
+    /// <summary> Whether the AudioManager plays the clip of that name (any clip for null). </summary>
+    public static bool Playing(string clip)
+    {
+        return AudioManager.Instance.GetComponents<AudioSource>().Any(s => s.isPlaying && (clip == null || s.clip != null && s.clip.name == clip));
     }
 
     /// <summary> Delivers a tap through IPointerClickHandler, as the EventSystem would. </summary>

@@ -48,12 +48,12 @@ public class TwisterTests
     {
         Build(1);
         TestHost.Tap(_spin);
-        Assert.True(Playing("pointer_TWI"));
+        Assert.True(TestHost.Playing("pointer_TWI"));
         EngineHost.Run(1.4f);
         Assert.False(_panel.Visible);
         EngineHost.Run(0.2f);
         Assert.True(Shown);
-        Assert.True(Playing("swirl_TWI"));
+        Assert.True(TestHost.Playing("swirl_TWI"));
         Assert.Equal(_bgs[2], _bg.sprite);
         Assert.Equal(Colors[2], _colorBg.color);
         Assert.Equal(_types[0], _type.sprite);
@@ -155,7 +155,7 @@ public class TwisterTests
         Assert.Equal(SleepTimeout.SystemSetting, Screen.sleepTimeout);
 
         BaseScene.ButtonClicked();
-        Assert.True(Playing("btn_TWI"));
+        Assert.True(TestHost.Playing("btn_TWI"));
 
         TestHost.Make<FirstRunScreen>();
         Assert.True(FirstRunScreen.ShowFirstRunscreen);

@@ -36,11 +36,6 @@ public class UnoTests
         host.SetActive(true);
     }
 
-    private static bool Playing(string clip)
-    {
-        return AudioManager.Instance.GetComponents<AudioSource>().Any(s => s.isPlaying && s.clip.name == clip);
-    }
-
     private string Key { get { return _text.GetKey(); } }
 
     /// <summary> Presses until the text shows an action whose key starts with the prefix. </summary>
@@ -56,25 +51,25 @@ public class UnoTests
     {
         Build();
         EngineHost.Step();
-        Assert.True(Playing("uno_shove_in"));
+        Assert.True(TestHost.Playing("uno_shove_in"));
         Assert.False(_button.interactable);
         EngineHost.Run(1.3f);
         Assert.True(_button.interactable);
-        Assert.True(EngineHost.RunUntil(() => Playing("big_button_idle"), 3.1f));
+        Assert.True(EngineHost.RunUntil(() => TestHost.Playing("big_button_idle"), 3.1f));
 
         TestHost.Tap(_button);
-        Assert.True(Playing("big_button_tap"));
+        Assert.True(TestHost.Playing("big_button_tap"));
         Assert.True(_text.gameObject.activeSelf);
         Assert.False(_button.transform.GetChild(0).gameObject.activeSelf);
         Assert.Matches(@"^uno\.game\.action\.(0\d|1[0-4])", Key);
         Assert.NotEqual(Key, _text.GetComponent<TextMeshProUGUI>().text);
         EngineHost.Run(1.1f);
-        Assert.False(EngineHost.RunUntil(() => Playing("big_button_idle"), 4f));
+        Assert.False(EngineHost.RunUntil(() => TestHost.Playing("big_button_idle"), 4f));
 
         TestHost.Tap(_button);
         Assert.False(_text.gameObject.activeSelf);
         Assert.True(_button.transform.GetChild(0).gameObject.activeSelf);
-        Assert.True(EngineHost.RunUntil(() => Playing("big_button_idle"), 3.1f));
+        Assert.True(EngineHost.RunUntil(() => TestHost.Playing("big_button_idle"), 3.1f));
     }
 
     [Fact]
@@ -107,7 +102,7 @@ public class UnoTests
         Assert.True(_timer.transform.parent.gameObject.activeSelf);
         Assert.NotEqual(rest, rect.sizeDelta);
         EngineHost.Run(1.3f);
-        Assert.True(Playing("5_seconds_countdown"));
+        Assert.True(TestHost.Playing("5_seconds_countdown"));
         Assert.Equal(1f, _timer.fillAmount, 1);
         EngineHost.Run(2.5f);
         Assert.Equal(0.5f, _timer.fillAmount, 1);
