@@ -26,13 +26,6 @@ public class GuessWhoTests
         return g;
     }
 
-    static T Add<T>(GameObject parent, string name = null) where T : Component
-    {
-        var g = new GameObject(name ?? typeof(T).Name);
-        g.transform.SetParent(parent.transform);
-        return g.AddComponent<T>();
-    }
-
     static GameObject Live(GameObject root)
     {
         root.SetActive(true);
@@ -69,11 +62,11 @@ public class GuessWhoTests
     {
         var root = Root("TakePic");
         var scene = root.AddComponent<TakePicScene>();
-        var preview = Add<RawImage>(root);
+        var preview = TestHost.Add<RawImage>(root);
         preview.gameObject.AddComponent<AspectRatioFitter>();
-        var shutter = Add<Animator>(root);
+        var shutter = TestHost.Add<Animator>(root);
         shutter.SetFloat("shutter_blend", 1); // the controller starts with the shutter open
-        scene.Set("_preview", preview).Set("_shutter", shutter).Set("_loader", Add<Transform>(root, "Loader").gameObject);
+        scene.Set("_preview", preview).Set("_shutter", shutter).Set("_loader", TestHost.Add<Transform>(root, "Loader").gameObject);
         Live(root);
         return scene;
     }
@@ -82,15 +75,15 @@ public class GuessWhoTests
     {
         var root = Root("Capture");
         var s = root.AddComponent<TakePictureScreen>();
-        s.topShutter = Add<Transform>(root, "Top").gameObject;
-        s.bottomShutter = Add<Transform>(root, "Bottom").gameObject;
+        s.topShutter = TestHost.Add<Transform>(root, "Top").gameObject;
+        s.bottomShutter = TestHost.Add<Transform>(root, "Bottom").gameObject;
         s.topShutterTarget = 3;
         s.bottomshutterTarget = -3;
-        s.quad = Add<UnityEngine.UI.Image>(root, "Quad").gameObject;
+        s.quad = TestHost.Add<UnityEngine.UI.Image>(root, "Quad").gameObject;
         s.quad.AddComponent<Renderer>();
-        s.loader = Add<Transform>(root, "Loader").gameObject;
-        s.VuforiaCamera = Add<Camera>(root);
-        Add<Vuforia.VuforiaBehaviour>(root);
+        s.loader = TestHost.Add<Transform>(root, "Loader").gameObject;
+        s.VuforiaCamera = TestHost.Add<Camera>(root);
+        TestHost.Add<Vuforia.VuforiaBehaviour>(root);
         Live(root);
         return s;
     }
@@ -99,7 +92,7 @@ public class GuessWhoTests
     {
         var canvas = Root("Canvas");
         canvas.AddComponent<Canvas>();
-        var picture = Add<EditPictureTranslation>(canvas, "Picture").gameObject;
+        var picture = TestHost.Add<EditPictureTranslation>(canvas, "Picture").gameObject;
         picture.AddComponent<EditPictureRotation>();
         picture.AddComponent<GWCropImage>();
         return Live(canvas).transform.GetChild(0);
@@ -124,18 +117,18 @@ public class GuessWhoTests
         GWAppManager.Singleton.SetPictureTaken(picture);
         var root = Root("Decorate");
         var d = new Deco { Screen = root.AddComponent<DecoratePictureScreen>(), Manager = root.AddComponent<GWDecorationManager>() };
-        d.Stickers = Add<Transform>(root, "Stickers");
+        d.Stickers = TestHost.Add<Transform>(root, "Stickers");
         d.Manager._decorationsContainer = d.Stickers;
         d.Manager._decorationPrefab = EngineHost.CreatePrefab("Sticker", typeof(GWDecoration)).GetComponent<GWDecoration>();
-        d.Dialog = Add<NameDialog>(root);
+        d.Dialog = TestHost.Add<NameDialog>(root);
         d.Dialog.gameObject.SetActive(false);
-        d.Field = Add<TMP_InputField>(d.Dialog.gameObject);
-        d.Label = Add<TextMeshProUGUI>(root);
-        d.RenderLabel = Add<TextMeshProUGUI>(root);
+        d.Field = TestHost.Add<TMP_InputField>(d.Dialog.gameObject);
+        d.Label = TestHost.Add<TextMeshProUGUI>(root);
+        d.RenderLabel = TestHost.Add<TextMeshProUGUI>(root);
         d.Label.text = d.RenderLabel.text = "?";
-        d.Picture = Add<SpriteRenderer>(root);
-        d.RenderCam = Add<Camera>(root);
-        var mask = Add<SpriteMask>(root);
+        d.Picture = TestHost.Add<SpriteRenderer>(root);
+        d.RenderCam = TestHost.Add<Camera>(root);
+        var mask = TestHost.Add<SpriteMask>(root);
         mask.sprite = Spr(400, 300);
         d.Dialog._decoratePictureScreen = d.Screen;
         d.Dialog._pictureNameLabel = d.Label;
@@ -399,9 +392,9 @@ public class GuessWhoTests
     {
         TestHost.Fresh();
         var d = Named();
-        var hint = Add<ImageTrackingDialog>(d.Screen.gameObject);
+        var hint = TestHost.Add<ImageTrackingDialog>(d.Screen.gameObject);
         var card = Card(2);
-        var target = Add<TrackingResult>(d.Screen.gameObject).Set("_decoration", card).Set("_imageTrackingDialog", hint).Set("_decoratePictureScreen", d.Screen);
+        var target = TestHost.Add<TrackingResult>(d.Screen.gameObject).Set("_decoration", card).Set("_imageTrackingDialog", hint).Set("_decoratePictureScreen", d.Screen);
         EngineHost.Step();
         var trackable = target.GetComponent<Vuforia.TrackableBehaviour>();
 
@@ -459,7 +452,7 @@ public class GuessWhoTests
         var d = Named();
         d.Screen.AddDecorationPrefabWithData(new DecorationData(Card(1)));
         d.Screen.AddDecorationPrefabWithData(new DecorationData(Card(1)));
-        var lid = Add<UnityEngine.UI.Image>(d.Screen.gameObject, "Bin");
+        var lid = TestHost.Add<UnityEngine.UI.Image>(d.Screen.gameObject, "Bin");
         var bin = lid.gameObject.AddComponent<GWBin>();
         bin._openSprite = Spr(8, 8);
         bin._closedSprite = Spr(8, 8);

@@ -33,13 +33,6 @@ public class MonopolyTests
 
     // ---------------------------------------------------------------- scene builders
 
-    static T Add<T>(Component parent, string name = null) where T : Component
-    {
-        var g = new GameObject(name ?? typeof(T).Name);
-        g.transform.SetParent(parent.transform);
-        return g.AddComponent<T>();
-    }
-
     static GameObject Hidden(string name)
     {
         var g = new GameObject(name);
@@ -81,19 +74,19 @@ public class MonopolyTests
     static T Card<T>(string titleKey = "") where T : PlayCard
     {
         var card = EngineHost.CreatePrefab(typeof(T).Name, typeof(T), typeof(SwipeRemove), typeof(UIItemCardMessageBundler)).GetComponent<T>();
-        card.Title = Add<LocalisableTMProUGUI>(card, "Title").Set("_key", titleKey);
+        card.Title = TestHost.Add<LocalisableTMProUGUI>(card, "Title").Set("_key", titleKey);
         card.Title.GetComponent<TextMeshProUGUI>().color = Color.black;
-        card.Text = Add<LocalisableTMProUGUI>(card, "Text").Set("_key", "");
-        card.Background = Add<Image>(card);
+        card.Text = TestHost.Add<LocalisableTMProUGUI>(card, "Text").Set("_key", "");
+        card.Background = TestHost.Add<Image>(card);
         return card;
     }
 
     PlayerPreview Badge(int seat)
     {
         var g = new GameObject("Badge" + seat);
-        var colored = Add<SpriteRenderer>(g.transform);
-        var token = Add<SpriteRenderer>(g.transform);
-        var bar = Add<ScaleBeatAtRate>(g.transform);
+        var colored = TestHost.Add<SpriteRenderer>(g.transform);
+        var token = TestHost.Add<SpriteRenderer>(g.transform);
+        var bar = TestHost.Add<ScaleBeatAtRate>(g.transform);
         return g.AddComponent<PlayerPreview>().Set("_colored", colored).Set("_token", token).Set("_bar", bar).Set("_tokenSprites", Sprites());
     }
 
@@ -102,13 +95,13 @@ public class MonopolyTests
     {
         _badges = Enumerable.Range(0, 3).Select(Badge).ToList();
         _deck = TestHost.Make<Button>("Deck");
-        var deckTop = Add<SpriteRenderer>(_deck, "DeckTop");
+        var deckTop = TestHost.Add<SpriteRenderer>(_deck, "DeckTop");
         deckTop.gameObject.AddComponent<Twitch>();
         var speed = Card<SpeedCard>();
         speed.gameObject.AddComponent<Twitch>();
         var end = Hidden("End");
         end.transform.SetParent(speed.transform);
-        speed.Set("_endText", end).Set("_progress", Add<Slider>(speed)).Set("_iconStart", Add<Image>(speed)).Set("_iconEnd", new Sprite());
+        speed.Set("_endText", end).Set("_progress", TestHost.Add<Slider>(speed)).Set("_iconStart", TestHost.Add<Image>(speed)).Set("_iconEnd", new Sprite());
         _game = TestHost.Make<GamePlayManager>().Set("_canvas", TestHost.Make<Canvas>()).Set("_deckTop", deckTop).Set("_positions", _badges)
             .Set("_spriteBidCard", new Sprite()).Set("_spriteRegularCard", new Sprite())
             .Set("_chanceCardLarge", Card<ChanceCard>()).Set("_dealCardLarge", Card<DealCard>()).Set("_speedCardLarge", speed)
@@ -124,14 +117,14 @@ public class MonopolyTests
     {
         var badges = Enumerable.Range(0, 3).Select(Badge).ToList();
         var winner = Hidden("Winner");
-        var colored = Add<Image>(winner.transform);
-        _winner = winner.AddComponent<PlayerPreviewUI>().Set("_colored", colored).Set("_token", Add<Image>(winner.transform)).Set("_tokenSprites", Sprites());
+        var colored = TestHost.Add<Image>(winner.transform);
+        _winner = winner.AddComponent<PlayerPreviewUI>().Set("_colored", colored).Set("_token", TestHost.Add<Image>(winner.transform)).Set("_tokenSprites", Sprites());
         _bidCount = TestHost.Make<TextMeshProUGUI>();
         _countdown = TestHost.Make<Image>();
         _sold = Hidden("Sold");
         var manager = TestHost.Make<GameBiddingManager>().Set("_biddingText", new List<TextMeshProUGUI> { _bidCount }).Set("_positions", badges)
             .Set("_countdown", _countdown).Set("_auctionWinner", _winner).Set("_newBidText", Hidden("NewBid")).Set("_soldText", _sold).Set("_startBidding", new GameObject("StartBidding"));
-        _bids = badges.Select(b => { var button = Add<Button>(b); button.onClick.AddListener(() => manager.Bid(b)); return button; }).ToList();
+        _bids = badges.Select(b => { var button = TestHost.Add<Button>(b); button.onClick.AddListener(() => manager.Bid(b)); return button; }).ToList();
         _unlock = TestHost.Make<Button>();
         _unlock.onClick.AddListener(manager.ProceedToUnlock);
         TestHost.Make<GameBiddingScreen>().Set("_audioPath", "Sounds/GAME AUCTION - ambient");
@@ -228,7 +221,7 @@ public class MonopolyTests
         var screen = TestHost.Make<PlayerPositionScreen>().Set("_objTablet", new GameObject("Tablet")).Set("_objGo", go.gameObject);
         go.onClick.AddListener(screen.LoadDeckSelect);
         var selector = TestHost.Make<TokenSelector>();
-        var tokens = Enumerable.Range(0, 9).Select(i => { var b = Add<Button>(selector); b.onClick.AddListener(() => selector.SelectToken(i)); return b; }).ToArray();
+        var tokens = Enumerable.Range(0, 9).Select(i => { var b = TestHost.Add<Button>(selector); b.onClick.AddListener(() => selector.SelectToken(i)); return b; }).ToArray();
         selector.Set("_buttons", tokens);
         var table = new GameObject("Table");
         var seats = Enumerable.Range(0, 3).Select(i =>
@@ -236,8 +229,8 @@ public class MonopolyTests
             var g = new GameObject("Seat" + i);
             g.transform.SetParent(table.transform);
             g.transform.position = new Vector3(i * 3, 0, 0);
-            var colour = Add<SpriteRenderer>(g.transform);
-            return g.AddComponent<PlayerSelectToken>().Set("_playerColorImage", colour).Set("_tokenImage", Add<SpriteRenderer>(g.transform)).Set("_tokenSprites", Sprites());
+            var colour = TestHost.Add<SpriteRenderer>(g.transform);
+            return g.AddComponent<PlayerSelectToken>().Set("_playerColorImage", colour).Set("_tokenImage", TestHost.Add<SpriteRenderer>(g.transform)).Set("_tokenSprites", Sprites());
         }).ToArray();
         Action<int, Token.TokenType> pick = (seat, token) => { TestHost.Tap(seats[seat]); TestHost.Tap(tokens[(int)token]); };
         EngineHost.Step();

@@ -40,13 +40,6 @@ public class Phase10Tests
         _fields[slot].onEndEdit.Invoke(name);
     }
 
-    private static T Child<T>(GameObject parent, string name = null) where T : Component
-    {
-        var c = TestHost.Make<T>(name);
-        c.transform.SetParent(parent.transform);
-        return c;
-    }
-
     /// <summary> The phase10_game scene: a panel per slot (index i) with its texts, score setter and next-phase control (off, on), built inactive so Awake finds them. </summary>
     private void BuildGame()
     {
@@ -56,13 +49,13 @@ public class Phase10Tests
             var go = new GameObject("Panel" + i);
             go.SetActive(false);
             var next = new GameObject("NextPhase");
-            var own = Child<Button>(next, "Off");
-            Child<Image>(next, "On").gameObject.SetActive(false);
+            var own = TestHost.Add<Button>(next, "Off");
+            TestHost.Add<Image>(next, "On").gameObject.SetActive(false);
             next.transform.SetParent(go.transform);
-            _panels[i] = go.AddComponent<Phase10Player>().Set("_index", i).Set("_name", Child<TextMeshProUGUI>(go))
-                .Set("_phase", Child<LocalisableTMProUGUI>(go).Set("_key", "phase10.phase")).Set("_points", Child<LocalisableTMProUGUI>(go).Set("_key", "phase10.points"))
-                .Set("_slash", new GameObject()).Set("_score", new GameObject()).Set("_scoreSetterText", Child<TextMeshProUGUI>(Child<Image>(go).gameObject))
-                .Set("_nextPhase", next).Set("_winnerBorder", Child<Image>(go).gameObject).Set("_winnerText", Child<Image>(go).gameObject);
+            _panels[i] = go.AddComponent<Phase10Player>().Set("_index", i).Set("_name", TestHost.Add<TextMeshProUGUI>(go))
+                .Set("_phase", TestHost.Add<LocalisableTMProUGUI>(go).Set("_key", "phase10.phase")).Set("_points", TestHost.Add<LocalisableTMProUGUI>(go).Set("_key", "phase10.points"))
+                .Set("_slash", new GameObject()).Set("_score", new GameObject()).Set("_scoreSetterText", TestHost.Add<TextMeshProUGUI>(TestHost.Add<Image>(go).gameObject))
+                .Set("_nextPhase", next).Set("_winnerBorder", TestHost.Add<Image>(go).gameObject).Set("_winnerText", TestHost.Add<Image>(go).gameObject);
             var panel = _panels[i];
             own.onClick.AddListener(() => panel.UpdateCheckmark(true));
             go.SetActive(true);

@@ -71,6 +71,19 @@ public static class TestHost
         return new GameObject(name ?? typeof(T).Name).AddComponent<T>();
     }
 
+    /// <summary> A new child GameObject of parent with the component, added once parented (so an inactive parent holds back Awake). </summary>
+    public static T Add<T>(GameObject parent, string name = null) where T : Component
+    {
+        var g = new GameObject(name ?? typeof(T).Name);
+        g.transform.SetParent(parent.transform);
+        return g.AddComponent<T>();
+    }
+
+    public static T Add<T>(Component parent, string name = null) where T : Component
+    {
+        return Add<T>(parent.gameObject, name);
+    }
+
     /// <summary> Whether the AudioManager plays the clip of that name (any clip for null). </summary>
     public static bool Playing(string clip)
     {
