@@ -337,6 +337,44 @@ public class GuessWhoTests
         Assert.Equal(Quaternion.identity, t.localRotation);
     }
 
+    [Fact]
+    public void TheCropScreenShowsTheAlbumPictureAndConfirmingPlacesItOnTheDecorateScreen()
+    {
+        TestHost.Fresh();
+        var image = new Texture2D(600, 800);
+        TakePic().PickImageFromAlbum();
+        NPBinding.MediaLibrary.FinishPick(ePickImageFinishReason.SELECTED, image);
+        EngineHost.Step();
+        var canvas = Root("Crop");
+        canvas.AddComponent<Canvas>();
+        var screen = canvas.AddComponent<CropPictureScreen>();
+        var picture = TestHost.Add<SpriteRenderer>(canvas, "Picture");
+        picture.transform.localScale = Vector3.one * 0.75f;
+        picture.gameObject.AddComponent<EditPictureTranslation>();
+        picture.gameObject.AddComponent<EditPictureRotation>();
+        screen.Set("_pictureRenderer", picture).Set("_cropImage", picture.gameObject.AddComponent<GWCropImage>());
+        Live(canvas);
+        Near(new Vector3(6, 8, 0), picture.sprite.bounds.size);
+
+        Input.SetTouches(At(0, 0), At(100, 0));
+        EngineHost.Step();
+        Input.SetTouches(At(0, 0), At(86.6f, 50));
+        EngineHost.Step();
+        Input.SetTouches(At(100, 100));
+        EngineHost.Step();
+        Input.SetTouches(At(200, 100));
+        EngineHost.Step();
+        Input.SetTouches();
+        screen.Confirm();
+        EngineHost.Step();
+
+        Assert.Equal(Scenes.GUESSWHO_DECORATEPICTURESCREEN, ActiveScene);
+        var d = Decorate(GWAppManager.Singleton.PictureTaken);
+        Near(new Vector3(100, 0, 0), d.Picture.transform.localPosition);
+        Assert.Equal(30, d.Picture.transform.localEulerAngles.z, 1);
+        Assert.Equal(0.75f, d.Picture.transform.localScale.x);
+    }
+
     // ---- 5. decorate ----
 
     [Fact]

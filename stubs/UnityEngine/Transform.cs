@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Transform and RectTransform (Unity engine): parent and ordered children; local
-// position/rotation/scale, world values composed through the parents; Rotate and Translate in local space.
+// position/rotation/scale, world values composed through the parents; Rotate in local space,
+// Translate in local or world space.
 // RectTransform keeps its layout values (no layout runs); anchoredPosition is the local x/y.
 using System;
 using System.Collections;
@@ -7,6 +8,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    public enum Space { World, Self }
+
     public class Transform : Component, IEnumerable
     {
         [NonSerialized] internal Transform _parent;
@@ -79,7 +82,7 @@ namespace UnityEngine
 
         public void Rotate(Vector3 eulers) { _lr = _lr * Quaternion.Euler(eulers); }
         public void Rotate(Vector3 axis, float angle) { _lr = _lr * Quaternion.AngleAxis(angle, axis); }
-        public void Translate(Vector3 translation) { position = position + rotation * translation; }
+        public void Translate(Vector3 translation, Space relativeTo) { position = position + (relativeTo == Space.World ? translation : rotation * translation); }
 
         /// <summary> A point in this transform's space to world space. </summary>
         internal Vector3 ToWorld(Vector3 p)

@@ -43,7 +43,7 @@ namespace JalvaNor.Raccoon.Apps.GuessWho {
                 if (inputAvailable) {
                     Vector2 posDiff = screenPosition - previousScreenPosition;
 
-                    transform.Translate(posDiff);
+                    transform.Translate(posDiff, Space.World);
 
                 }
             }
