@@ -365,6 +365,16 @@ public class MonopolyTests
     }
 
     [Fact]
+    public void Monopoly_ACardThePlayersDoNotAllowIsNeverDealtHoweverLongTheGame()
+    {
+        TestHost.Fresh();
+        Seat(0, 1);
+        UseDeck(C("CHANCE", "x", "weight=\"0\" minPlayers=\"3\"") + C("CHANCE", "p"));
+
+        Assert.All(Enumerable.Range(0, 50).Select(i => App.GetNextCard().Text), t => Assert.Equal("p", t));
+    }
+
+    [Fact]
     public void Monopoly_EachPassDealsEveryCardOnceThenTheDeckIsReshuffled()
     {
         TestHost.Fresh();
@@ -509,6 +519,8 @@ public class MonopolyTests
         TapCard();
         EngineHost.Run(0.7f);
         Assert.Equal(0, App.CurrentPlayer.Position);
+        Assert.False(_badges[0].Disabled);
+        Assert.True(_badges[2].Disabled);
     }
 
     [Fact]

@@ -150,9 +150,6 @@ namespace JalvaNor.Raccoon.Apps.Monopoly
 
                 _preventEndlessLoop++;
 
-                // This counter is not reset between calls, so skips add up across draws. Once it
-                // passes twice the deck size, the current card is returned even if it does not
-                // qualify.
                 if(_preventEndlessLoop > collection.Count*2) //prevent endless loop, trying x runs through all cards...
                 {
                     _preventEndlessLoop = 0;
@@ -182,6 +179,7 @@ namespace JalvaNor.Raccoon.Apps.Monopoly
 
         public Card GetNextCard()
         {
+            _preventEndlessLoop = 0;
             _currentCardIndex++;
 
             if (_currentCardIndex >= this._selectedDeck.Cards.Count)

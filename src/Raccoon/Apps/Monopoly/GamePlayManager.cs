@@ -162,6 +162,7 @@ namespace JalvaNor.Raccoon.Apps.Monopoly
 			Destroy( _currentCard );
 			_currentCard = null;
 			CardShowing  = false;
+			AppManager.Singleton.LastBidPlayer = null;
 		}
 
 		public void UpdateObscurablesDelayed( Card c )
