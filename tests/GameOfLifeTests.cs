@@ -394,6 +394,22 @@ public class GameOfLifeTests
         Assert.Equal(AppManagerGOL.PlayerColorColor(CurP.CarColor), F<Image>(_top, "headerImage").color);
     }
 
+    [Fact]
+    public void AStartPlayerIsDrawnAgainWhenTheKeptOneHasLeftTheGame()
+    {
+        TestHost.Fresh();
+        BuildGame(3);
+        EngineHost.Step();
+        GameManager.currentPlayerIndex = 2;
+        AppManagerGOL.Instance.RemovePlayer(Players[2]);
+
+        BuildGame(0);
+        EngineHost.Run(6.6f);
+
+        Assert.InRange(Cur, 0, 1);
+        Assert.True(_top.GetComponent<CanvasGroup>().interactable);
+    }
+
     [Theory]
     [InlineData("gameOfLife_setup", true)]
     [InlineData("gameOfLife_instructions", false)]

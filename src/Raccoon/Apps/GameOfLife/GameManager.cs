@@ -27,8 +27,8 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
         public int WinnerIndex => winnerIndex;
         public CharacterData RoundWinner => Characters[winnerIndex];
         /// <summary>
-        /// Static so the turn owner survives a scene reload; below zero means a start player still
-        /// has to be picked.
+        /// Static so the turn owner survives a scene reload; below zero, or past the last player,
+        /// means a start player still has to be picked.
         /// </summary>
         public static int currentPlayerIndex = -1;
         CharacterData CurrentPlayer
@@ -73,7 +73,7 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
         {
             NavigationManager.isFork = false;
 
-            if (currentPlayerIndex < 0)
+            if (currentPlayerIndex < 0 || currentPlayerIndex >= Characters.Count)
             {
                 currentPlayerIndex = UnityEngine.Random.Range(0, Characters.Count);
             }
