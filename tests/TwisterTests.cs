@@ -87,6 +87,21 @@ public class TwisterTests
     }
 
     [Fact]
+    public void AutoSpinSwitchedOnAndOffOverATappedCardLeavesTheWheelTappable()
+    {
+        Build(1);
+        TestHost.Tap(_spin);
+        EngineHost.Run(1.6f);
+        _game.AutoSpin = true;
+        _game.AutoSpin = false;
+        Assert.True(EngineHost.RunUntil(() => !_panel.Visible, 10f));
+
+        TestHost.Tap(_spin);
+        EngineHost.Run(1.6f);
+        Assert.True(Shown);
+    }
+
+    [Fact]
     public void TaskIsTheDefaultOneTimeInFiveElseTheNextShuffledLineUntilUsedUp()
     {
         Build(1);

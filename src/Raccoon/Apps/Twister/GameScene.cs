@@ -123,6 +123,7 @@ namespace JalvaNor.Raccoon.Apps.Twister
                                 
                                 yield return new WaitForSeconds(DisplayTime);
                                 _missionView.Hide();
+                                busy = false;
 
                                 if(!AutoSpin) break;
                         }
