@@ -104,6 +104,9 @@ public class HubFlowTests
 
         TestHost.Tap(Button<StartButton>(PelriroGames.GameOfLife));
         Assert.True(Reaches("gameOfLife_game"));
+
+        TestHost.Tap(Button<StartButton>(PelriroGames.Twister));
+        Assert.True(Reaches("twister_firstrun"));
     }
 
     [Theory]

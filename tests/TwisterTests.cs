@@ -178,7 +178,7 @@ public class TwisterTests
         spinner.RotationSpeed = 2;
         EngineHost.Run(10 / 60f);
         Assert.False(FirstRunScreen.ShowFirstRunscreen);
-        Assert.Equal(1, PlayerPrefs.GetInt("HasShownFirstRunScreen", 0));
+        Assert.Equal(1, PlayerPrefs.GetInt("HasShownFirstRunScreen_Twister", 0));
         Assert.Equal(20f, spinner.transform.localEulerAngles.z, 2);
     }
 }

@@ -7,7 +7,7 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
 		/// <summary>
 		/// Once Start has stored 1, ShowFirstRunscreen stays false across sessions.
 		/// </summary>
-		static string VariableName = "HasShownFirstRunScreen";
+		static string VariableName = "HasShownFirstRunScreen_GameOfLife";
 		public static string NextScene = string.Empty;
 
 		public static bool ShowFirstRunscreen

@@ -11,7 +11,7 @@ namespace JalvaNor.Raccoon.Apps.GuessWho
             get { return PlayerPrefs.GetInt(VariableName, 0) <= 0; }
         }
 
-        private static string VariableName = "HasShownFirstRunScreen";
+        private static string VariableName = "HasShownFirstRunScreen_GuessWho";
 
         protected void Start()
         {

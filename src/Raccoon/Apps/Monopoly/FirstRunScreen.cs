@@ -11,7 +11,7 @@ namespace JalvaNor.Raccoon.Apps.Monopoly
         /// <summary>
         /// PlayerPrefs key. The screen counts as shown once the stored value is 1 or higher.
         /// </summary>
-        private static readonly string VariableName = "HasShownFirstRunScreen";
+        private static readonly string VariableName = "HasShownFirstRunScreen_Monopoly";
 
         public static bool ShowFirstRunscreen
         {

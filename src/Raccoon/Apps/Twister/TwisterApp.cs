@@ -62,7 +62,7 @@ namespace JalvaNor.Raccoon.Apps.Twister
 
     public class FirstRunScreen : BaseScene
     {
-        private static string VariableName = "HasShownFirstRunScreen";
+        private static string VariableName = "HasShownFirstRunScreen_Twister";
 
         public static bool ShowFirstRunscreen
         {
