@@ -88,14 +88,25 @@ public class GuessWhoTests
         return s;
     }
 
+    /// <summary> guessWho_cropPictureScreen for the picture taken: the screen on a canvas, the picture under it at scale 0.75. </summary>
+    static CropPictureScreen Crop()
+    {
+        var canvas = Root("Crop");
+        canvas.AddComponent<Canvas>();
+        var screen = canvas.AddComponent<CropPictureScreen>();
+        var picture = TestHost.Add<SpriteRenderer>(canvas, "Picture");
+        picture.transform.localScale = Vector3.one * 0.75f;
+        picture.gameObject.AddComponent<EditPictureTranslation>();
+        picture.gameObject.AddComponent<EditPictureRotation>();
+        screen.Set("_pictureRenderer", picture).Set("_cropImage", picture.gameObject.AddComponent<GWCropImage>());
+        Live(canvas);
+        return screen;
+    }
+
     static Transform CropPicture()
     {
-        var canvas = Root("Canvas");
-        canvas.AddComponent<Canvas>();
-        var picture = TestHost.Add<EditPictureTranslation>(canvas, "Picture").gameObject;
-        picture.AddComponent<EditPictureRotation>();
-        picture.AddComponent<GWCropImage>();
-        return Live(canvas).transform.GetChild(0);
+        GWAppManager.Singleton.SetPictureTaken(new Picture(new Texture2D(600, 800), PictureType.Album));
+        return Crop().transform.GetChild(0);
     }
 
     class Deco
@@ -345,16 +356,8 @@ public class GuessWhoTests
         TakePic().PickImageFromAlbum();
         NPBinding.MediaLibrary.FinishPick(ePickImageFinishReason.SELECTED, image);
         EngineHost.Step();
-        var canvas = Root("Crop");
-        canvas.AddComponent<Canvas>();
-        var screen = canvas.AddComponent<CropPictureScreen>();
-        var picture = TestHost.Add<SpriteRenderer>(canvas, "Picture");
-        picture.transform.localScale = Vector3.one * 0.75f;
-        picture.gameObject.AddComponent<EditPictureTranslation>();
-        picture.gameObject.AddComponent<EditPictureRotation>();
-        screen.Set("_pictureRenderer", picture).Set("_cropImage", picture.gameObject.AddComponent<GWCropImage>());
-        Live(canvas);
-        Near(new Vector3(6, 8, 0), picture.sprite.bounds.size);
+        var screen = Crop();
+        Near(new Vector3(6, 8, 0), ((SpriteRenderer)screen.Get("_pictureRenderer")).sprite.bounds.size);
 
         Input.SetTouches(At(0, 0), At(100, 0));
         EngineHost.Step();
