@@ -603,6 +603,7 @@ public class GuessWhoTests
         var canvas = new GameObject("Canvas", typeof(RectTransform));
         var go = new GameObject("Share", typeof(RectTransform));
         go.transform.SetParent(canvas.transform);
+        new GameObject("Next", typeof(RectTransform)).transform.SetParent(canvas.transform);
         var rect = (RectTransform)go.transform;
         rect.sizeDelta = new Vector2(80, 40);
         rect.localScale = Vector3.one * 2;
@@ -611,6 +612,7 @@ public class GuessWhoTests
 
         var wrapper = (RectTransform)rect.parent;
         Assert.Same(canvas.transform, wrapper.parent);
+        Assert.Equal(0, wrapper.GetSiblingIndex());
         Assert.Equal(new Vector2(80, 40), wrapper.sizeDelta);
         Assert.Equal(Vector2.zero, rect.anchoredPosition);
         var scale = rect.localScale;

@@ -24,6 +24,7 @@ namespace UnityEngine
         public Transform GetChild(int index) { return _children[index]; }
         public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
         public int GetSiblingIndex() { return (object)_parent == null ? 0 : _parent._children.IndexOf(this); }
+        public void SetSiblingIndex(int index) { if ((object)_parent != null) { _parent._children.Remove(this); _parent._children.Insert(Math.Min(index, _parent._children.Count), this); } }
         public void SetAsLastSibling() { if ((object)_parent != null) { _parent._children.Remove(this); _parent._children.Add(this); } }
         internal Transform Root { get { return (object)_parent == null ? this : _parent.Root; } }
 

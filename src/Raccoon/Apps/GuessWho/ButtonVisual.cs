@@ -30,6 +30,7 @@ namespace JalvaNor.Raccoon.Apps.GuessWho
             RectTransform thisRectTransform = GetComponent<RectTransform>();
 
             parent.SetParent(thisRectTransform.parent);
+            parent.SetSiblingIndex(thisRectTransform.GetSiblingIndex());
 
             parent.anchorMin = thisRectTransform.anchorMin;
             parent.anchorMax = thisRectTransform.anchorMax;
