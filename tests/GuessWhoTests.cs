@@ -226,6 +226,11 @@ public class GuessWhoTests
     {
         TestHost.Fresh();
         var s = Capture();
+        Vuforia.CameraDevice.Instance.Stop();
+        s.onSnap();
+        EngineHost.Run(1);
+        Assert.Null(ActiveScene);
+        Vuforia.CameraDevice.Instance.Start();
 
         s.onSnap();
 

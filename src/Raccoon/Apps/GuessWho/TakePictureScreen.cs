@@ -112,12 +112,16 @@ namespace JalvaNor.Raccoon.Apps.GuessWho {
 
         /*Move the covershutter up and down, onComplete move to next scene, takeSnapshot(). */
         public void onSnap() {
+            // The snapshot is taken straight away. Without a camera frame no picture is set, so the
+            // shutters stay open and the decorate scene is not loaded.
+            TakeSnapshot();
+            if(GWAppManager.Singleton.PictureTaken == null) {
+                return;
+            }
             // Both shutters close over 0.5s. Only the bottom tween has oncomplete, so NextScene
             // fires once.
             iTween.MoveTo(topShutter, iTween.Hash("time", 0.5f, "y", topShutterTarget, "easetype", iTween.EaseType.linear, "islocal", true));
             iTween.MoveTo(bottomShutter, iTween.Hash("time", 0.5f, "y", bottomshutterTarget, "easetype", iTween.EaseType.linear, "islocal", true, "oncompletetarget", gameObject, "oncomplete", "NextScene"));
-            // The snapshot is taken straight away, while the shutters are still moving.
-            TakeSnapshot();
         }
 
         void NextScene() {
