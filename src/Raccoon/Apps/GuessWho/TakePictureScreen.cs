@@ -87,6 +87,10 @@ namespace JalvaNor.Raccoon.Apps.GuessWho {
                 tex.ReadPixels(new Rect(0, 0, rt.width, rt.height), 0, 0);
                 // Apply uploads the pixels that were read, so the sprite shows them.
                 tex.Apply();
+                // The camera and later reads go back to the screen, and rt is freed.
+                VuforiaCamera.targetTexture = null;
+                RenderTexture.active = null;
+                Destroy(rt);
 
                 GWAppManager.Singleton.SetPictureTaken(new Picture(tex, PictureType.Camera));
 
