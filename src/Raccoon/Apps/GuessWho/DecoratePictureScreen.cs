@@ -28,6 +28,7 @@ namespace JalvaNor.Raccoon.Apps.GuessWho
         private TextMeshProUGUI _renderNameLabel;
         [SerializeField]
         private UnityEngine.Camera _renderCamera;
+        private Texture2D _shareImage;
 
         private const string ShareURL = "www.playingcards.example/gamefun";
 
@@ -157,7 +158,8 @@ namespace JalvaNor.Raccoon.Apps.GuessWho
             var _shareSheet = new ShareSheet();
             _shareSheet.URL = ShareURL;
             // The snapshot is a fixed 2048x1536 (4:3), whatever the screen resolution.
-            _shareSheet.AttachImage(TakeScreenshot(2048, 1536));
+            _shareImage = TakeScreenshot(2048, 1536);
+            _shareSheet.AttachImage(_shareImage);
             _shareSheet.ExcludedShareOptions = new eShareOptions[] { eShareOptions.UNDEFINED };
             _shareSheet.Text = string.Empty;
 
@@ -185,6 +187,8 @@ namespace JalvaNor.Raccoon.Apps.GuessWho
 
         private void OnShareCompletion(eShareResult _result)
         {
+            // The shared snapshot is freed once the share view has closed.
+            Destroy(_shareImage);
         }
 
         /// <summary>
