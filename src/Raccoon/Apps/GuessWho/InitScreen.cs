@@ -44,6 +44,8 @@ namespace JalvaNor.Raccoon.Apps.GuessWho
             }
             System.IO.File.WriteAllBytes(Application.persistentDataPath + "/QCAR/P1303006_Guess_Who_HD_Cards.xml", www.bytes);
             System.IO.File.WriteAllBytes(Application.persistentDataPath + "/QCAR/P1303006_Guess_Who_HD_Cards.dat", www2.bytes);
+            www.Dispose();
+            www2.Dispose();
             // Scene index 1 is loaded only after both files are written.
             Application.LoadLevel(1);
         }
