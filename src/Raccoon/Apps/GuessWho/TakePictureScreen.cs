@@ -182,6 +182,11 @@ namespace JalvaNor.Raccoon.Apps.GuessWho {
             // This waits until the file has been read before copying it into the texture.
             yield return www;
 
+            // A file that cannot be read is taken as a cancelled pick.
+            if(!string.IsNullOrEmpty(www.error)) {
+                HandleimagePickerCancelledEvent();
+                yield break;
+            }
             www.LoadImageIntoTexture(tex);
             HandleHandleEceteraTextureDelegatedel(tex);
         }
