@@ -332,6 +332,7 @@ public class GameOfLifeTests
         Assert.Equal("Zoe", Label(1));
         Assert.Equal(Vector3.one, _panels[1].transform.localScale);
         Assert.True(_start.gameObject.activeSelf && _start.interactable);
+        Assert.Equal(new[] { true, true, true, false }, _panels.Select(q => F<Button>(q, "_panelButton").interactable));
     }
 
     [Fact]

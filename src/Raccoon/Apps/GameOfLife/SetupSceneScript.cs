@@ -158,7 +158,7 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
 
         /// <summary>
         /// Reverse flip: the edit panel shrinks to zero X scale, then the picked panel grows back,
-        /// and only then do all panels get input again.
+        /// and only then do the players' panels and the first free one get input again.
         /// </summary>
         private IEnumerator DoneEditingRoutine()
         {
@@ -190,7 +190,10 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
             for (int i = 0; i < _playerPanels.Length; i++)
             {
                 _playerPanels[i].StartCoroutine(_playerPanels[i].UnhighlightRoutine());
-                _playerPanels[i].EnableInput();
+                if (i <= AppManagerGOL.Instance.PlayersData.Count)
+                {
+                    _playerPanels[i].EnableInput();
+                }
             }
             CheckStartButton();
         }
