@@ -485,8 +485,10 @@ public class GameOfLifeTests
 
         _ui.ContinuePressed();
         _ui.ContinuePressed();
+        _nav.MoveToNextPart(Players[first], null, false);
 
         Assert.Equal((first + 1) % 3, Cur);
+        Assert.True(Nav.turnRight);
         Assert.False(_top.GetComponent<CanvasGroup>().interactable);
         Assert.True(_car.GetComponent<Animator>().GetBool("MoveForward"));
         EngineHost.SendMessage(_car.gameObject, "ApplyNextPlayer");

@@ -66,12 +66,14 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
 
         public void SelectLeft()
         {
+            if (isMoving) return;
             turnRight = false;
             MoveToNextPart();
         }
 
         public void SelectRight()
         {
+            if (isMoving) return;
             turnRight = true;
             MoveToNextPart();
         }
@@ -86,6 +88,7 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
 
         public void MoveToNextPart(CharacterData player, Action callback, bool goRight)
         {
+            if (isMoving) return;
             turnRight = goRight;
             Car.SetNextPlayer(player);
             MoveToNextPart(callback);
