@@ -42,8 +42,8 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
 
         public override string ToString()
         {
-            // The total shown is PreviousScore alone, not TotalScore.
-            return string.Format("{0} has {1} points this round ({2} in total)", Name, GameScore, PreviousScore);
+            // The total shown is TotalScore, earlier rounds included.
+            return string.Format("{0} has {1} points this round ({2} in total)", Name, GameScore, TotalScore);
         }
     }
 }

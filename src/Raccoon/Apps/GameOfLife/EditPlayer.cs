@@ -129,13 +129,13 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
         /// </summary>
         private void NameChanged(string newName)
         {
+            _currentPlayer.Name = newName;
+            UpdateVisual();
+            
             if (newName == string.Empty)
             {
                 _editName.text = LanguageManager.Instance.GetLocalisedString(LocalePlayerName);
             }
-            
-            _currentPlayer.Name = newName;
-            UpdateVisual();
             PlayButtonSound();
         }
 
