@@ -87,6 +87,21 @@ public class TwisterTests
     }
 
     [Fact]
+    public void AutoSpinSwitchedOffAndOnAgainWithinACycleKeepsOneLoop()
+    {
+        Build(1, true);
+        Assert.True(EngineHost.RunUntil(() => _panel.Visible, 5f));
+        _game.AutoSpin = false;
+        _game.AutoSpin = true;
+        var t = new System.Collections.Generic.List<float>();
+        var was = true;
+        EngineHost.RunUntil(() => { if (_panel.Visible != was) t.Add(Time.time); was = _panel.Visible; return false; }, 30f);
+        // From the first hide on, each hidden span is the wait plus the spin, each shown one DisplayTime.
+        Assert.True(t.Count >= 6);
+        Assert.All(Enumerable.Range(1, t.Count - 1), i => Assert.InRange(t[i] - t[i - 1], i % 2 == 1 ? 3.5f : 3.9f, i % 2 == 1 ? 4.6f : 4.1f));
+    }
+
+    [Fact]
     public void AutoSpinSwitchedOnAndOffOverATappedCardLeavesTheWheelTappable()
     {
         Build(1);

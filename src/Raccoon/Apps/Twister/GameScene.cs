@@ -36,15 +36,15 @@ namespace JalvaNor.Raccoon.Apps.Twister
 
                 /// <summary>
                 /// Turning this on while off starts a new auto loop; a running loop only stops at
-                /// the end of its current cycle, so toggling off and on quickly can leave two loops
-                /// running.
+                /// the end of its current cycle, so toggling off and on quickly keeps that loop
+                /// running instead of starting a second one.
                 /// </summary>
                 public bool AutoSpin
                 {
                         get => _autoSpin;
                         set
                         {
-                                if (value && !_autoSpin)  //going from false to true
+                                if (value && !_autoSpin && !_autoLooping)  //going from false to true
                                         StartCoroutine(AutoMissionRoutine());
 
                                 _autoSpin = value;
@@ -52,6 +52,7 @@ namespace JalvaNor.Raccoon.Apps.Twister
                 }
 
                 private bool busy;
+                private bool _autoLooping;
 
                 /// <summary>
                 /// The mission view is activated here so its Visible and Hide calls work; the text
@@ -107,6 +108,7 @@ namespace JalvaNor.Raccoon.Apps.Twister
                 /// </summary>
                 public IEnumerator AutoMissionRoutine()
                 {
+                        _autoLooping = true;
                         while (true)
                         { 
                                 yield return new WaitForSeconds(WaitRange.RandomValue);
@@ -127,6 +129,7 @@ namespace JalvaNor.Raccoon.Apps.Twister
 
                                 if(!AutoSpin) break;
                         }
+                        _autoLooping = false;
                 }
 
                 /// <summary>
