@@ -212,17 +212,16 @@ namespace JalvaNor.Raccoon.Apps.Twister
 
                 private void RegenerateImpressions()
                 {
-                        // Splitting on newline keeps blank lines and trailing carriage returns as
-                        // entries; an empty text field yields one empty entry rather than an empty
-                        // queue.
-                        var list = new List<string>(_impressions.Split('\n'));
+                        // Lines are split on newline and carriage return; blank lines and line
+                        // endings are not kept as entries.
+                        var list = new List<string>(_impressions.Split(new[] { '\n', '\r' }, System.StringSplitOptions.RemoveEmptyEntries));
                         list.Shuffle();
                         _impressionList = new Queue<string>(list);
                 }
 
                 private void RegenerateActions()
                 {
-                        var list = new List<string>(_actions.Split('\n'));
+                        var list = new List<string>(_actions.Split(new[] { '\n', '\r' }, System.StringSplitOptions.RemoveEmptyEntries));
                         list.Shuffle();
                         _actionList = new Queue<string>(list);
                 }
