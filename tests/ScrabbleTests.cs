@@ -92,14 +92,17 @@ public class ScrabbleTests
     }
 
     [Fact]
-    public void ForceNewWordHidesTheShownWordAtOnceAndTheNextOneGetsItsFullTime()
+    public void ForceNewWordDoesNothingInTheCountdownHidesTheShownWordAtOnceAndTheNextOneGetsItsFullTime()
     {
         Build();
-        UntilTrigger("show", 0);
-        var first = Word;
-        EngineHost.Run(0.5f);
         var button = TestHost.Make<Button>();
         button.onClick.AddListener(_game.ForceNewWord);
+        EngineHost.Run(1.5f);
+        TestHost.Tap(button);
+        Assert.False(_animator.GetBool("hide"));
+        Assert.InRange(UntilTrigger("show", 0), 3.98f, 4.04f);
+        var first = Word;
+        EngineHost.Run(0.5f);
         TestHost.Tap(button);
         Assert.True(_animator.GetBool("hide"));
         _animator.ResetTrigger(Animator.StringToHash("hide"));

@@ -162,7 +162,9 @@ namespace JalvaNor.Raccoon.Apps.Scrabble
         }
         public void ForceNewWord()
         {
-            Hide();
+            // Only a shown word can be cut short; during the countdown one is already on its way.
+            if (_timerCoroutine != null)
+                Hide();
         }
     }
 }
