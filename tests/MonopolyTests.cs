@@ -267,7 +267,7 @@ public class MonopolyTests
     }
 
     [Fact]
-    public void Monopoly_PlayerCountScreenShowsTheSeatedPlayers()
+    public void Monopoly_PlayerCountScreenShowsTheSeatedPlayersThenKeepsTheChosenCount()
     {
         TestHost.Fresh();
         Seat(0, 1, 2);
@@ -275,6 +275,12 @@ public class MonopolyTests
         screen.playerCountLabel = TestHost.Make<TextMeshProUGUI>();
         EngineHost.Step();
         Assert.Equal("3", screen.playerCountLabel.text);
+
+        EngineHost.SendMessage(screen.gameObject, "DecrementPlayers");
+        var again = TestHost.Make<PlayerSelectScreen>();
+        again.playerCountLabel = TestHost.Make<TextMeshProUGUI>();
+        EngineHost.Step();
+        Assert.Equal("2", again.playerCountLabel.text);
     }
 
     [Fact]

@@ -31,6 +31,7 @@ namespace JalvaNor.Raccoon.Apps.Monopoly
         Boolean _playDirectionFlipped = false;
         Int32 _preventEndlessLoop;
         Player _lastBidPlayer;
+        Int32? _numPlayers;
         #endregion
 
         #region Constructors/Destructors
@@ -232,8 +233,10 @@ namespace JalvaNor.Raccoon.Apps.Monopoly
 
         public int? NumPlayers
         {
-            // This returns the list count, which is never null, so callers always get a value.
-            get { return Players.Count; }
+            // The count chosen on the player count screen, else the list count, so callers
+            // always get a value.
+            get { return _numPlayers ?? Players.Count; }
+            set { _numPlayers = value; }
         }
 
         public void ResetPlayers()

@@ -16,8 +16,8 @@ namespace JalvaNor.Raccoon.Apps.Monopoly
         private void Start()
         {
             AppManager.Singleton.Init();
-            // Always true, since NumPlayers is never null. The label shows the player count, even
-            // when it is 0.
+            // Always true, since NumPlayers is never null. The label shows the chosen count, or
+            // else the seated players' count, even when it is 0.
             if (AppManager.Singleton.NumPlayers != null)
             {
                 playercount = (int)AppManager.Singleton.NumPlayers;
@@ -56,6 +56,7 @@ namespace JalvaNor.Raccoon.Apps.Monopoly
             playercount += delta;
             playercount = Mathf.Max(1, playercount);
             playercount = Mathf.Min(99, playercount);
+            AppManager.Singleton.NumPlayers = playercount;
             playerCountLabel.text = playercount + "";
         }
     }
