@@ -22,7 +22,13 @@ namespace JalvaNor.Raccoon.Apps.Monopoly {
 
         private Twitch _twitch;
 
+        private Sprite _startIcon;
+
         AudioSource _countdownAudio = null;
+
+        void Awake() {
+            _startIcon = _iconStart.sprite;
+        }
 
         /// <summary>
         /// Each enable starts a new round: the timer is reset and the end state is cleared.
@@ -30,6 +36,8 @@ namespace JalvaNor.Raccoon.Apps.Monopoly {
         void OnEnable() {
             _timePassed = 0;
             Text.gameObject.SetActive(true);
+            _endText.gameObject.SetActive(false);
+            _iconStart.sprite = _startIcon;
             _progressDoneCalled = false;
             _twitch = GetComponent<Twitch>();
         }
