@@ -93,7 +93,7 @@ namespace JalvaNor.Raccoon.Apps.Monopoly
                 float f = value ? 0.9f : 1f;
                 if(_disabled != value)
                 {
-                    Hashtable hash = iTween.Hash("scale", _startScale * f, "time" , 0.75f, "easyType", iTween.EaseType.easeOutCirc);
+                    Hashtable hash = iTween.Hash("scale", _startScale * f, "time" , 0.75f, "easeType", iTween.EaseType.easeOutCirc);
                     iTween.ScaleTo(this.gameObject, hash);
 
                 }
