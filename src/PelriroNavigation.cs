@@ -76,7 +76,7 @@ public static class PelriroNavigation
     {
         // Builds a field name from the game and the scene type, e.g. Uno with "main" gives
         // "UNO_MAIN".
-        string str = game.ToString().ToUpper() + '_' + scene.ToUpper();
+        string str = game.ToString().ToUpperInvariant() + '_' + scene.ToUpperInvariant();
         // Set before the lookup, so it changes even when the lookup then fails.
         CurrentSceneName = str;
         string name = str;
@@ -380,10 +380,10 @@ public static class PelriroNavigation
             case PelriroGames.Scrabble: return "Sounds/Scrabble/055613082-slow-chilled-jazzy-blues-band"; //Game
             case PelriroGames.Uno: return "Sounds/Uno/033405307-kids-rock-2"; //Game
             case PelriroGames.Phase10: return "Sounds/Phase10/075994489-jazz-club-smooth-double-bass-h"; //Game
-            // Only the four listed games have game music. Any other game throws here after the
-            // previous music has already been stopped.
+            // Only the four listed games have game music. Any other game gets none, and
+            // PlayGameBackgroundMusic then returns with the previous music stopped.
             default:
-                throw new ArgumentOutOfRangeException(GameScene, game, null);
+                return string.Empty;
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using Firebase.Analytics;
 using Jalvanor.Thylacine.Commons.Managers;
@@ -35,11 +36,14 @@ public class HubFlowTests
     }
 
     [Fact]
-    public void MenuButtonOfAGameLoadsThatGamesMenuWithItsTapSound()
+    public void MenuButtonOfAGameLoadsThatGamesMenuWithItsTapSoundInATurkishCultureToo()
     {
         Open("pelriro_main");
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("tr-TR");
 
-        TestHost.Tap(Button<MenuButton>(PelriroGames.Uno).Set("_showConfirmDialog", false));
+        try { TestHost.Tap(Button<MenuButton>(PelriroGames.Uno).Set("_showConfirmDialog", false)); }
+        finally { CultureInfo.CurrentCulture = culture; }
 
         Assert.True(TestHost.Playing("uno_button_tap"));
         Assert.Null(NPBinding.UI.OpenDialog);
@@ -192,7 +196,7 @@ public class HubFlowTests
         Assert.Equal(Tuple.Create("033405307-kids-rock-2", 0.6f, true), Tuple.Create(music.clip.name, music.volume, music.isPlaying));
 
         TestHost.Make<GameBackgroundMusic>().Set("_game", PelriroGames.Monopoly);
-        Assert.Throws<ArgumentOutOfRangeException>(() => EngineHost.Step());
+        EngineHost.Step();
         Assert.False(music.isPlaying);
     }
 

@@ -10,8 +10,8 @@ namespace JalvaNor.Raccoon.Apps.CommonAssets.Scripts
         
         private void Start()
         {
-            // Always stops any playing music and starts this game's music. Throws for games that
-            // have no game music entry.
+            // Always stops any playing music and starts this game's music. Games that have no game
+            // music entry are left silent.
             PelriroNavigation.PlayGameBackgroundMusic(_game);
         }
     }
