@@ -90,6 +90,7 @@ public class HubLocalisationTests
         LanguageManager.Instance.LoadLanguage(@"{""locale"":""xx"",""localisation"":{""v"":[""p"",""q"",""r""],""e"":""a\nb \""c\""\t\\d""}}", Language.MergeEnum.Keep);
 
         Assert.Equal("p,q,r", Variants("v"));
+        Assert.Equal("z", Language.Parse(@"{""locale"":""xx"",""localisation"":{""z"":[]}}").GetLocalisedString("z"));
         Assert.Equal("a\nb \"c\"\t\\d", Variants("e"));
 
         LanguageManager.Instance.RemoveLanguage("xx");
@@ -98,17 +99,18 @@ public class HubLocalisationTests
     }
 
     [Theory]
-    [InlineData(typeof(LocaleTextAssetAlphabeticalSort), true, "CAB")]
-    [InlineData(typeof(LocaleTextAssetKeyCountSort), true, "ACB")]
-    [InlineData(typeof(LocaleTextAssetLanguageSort), true, "CBA")]
-    [InlineData(typeof(LocaleTextAssetVersionSort), false, "BAC")]
+    [InlineData(typeof(LocaleTextAssetAlphabeticalSort), true, "DCAB")]
+    [InlineData(typeof(LocaleTextAssetKeyCountSort), true, "DACB")]
+    [InlineData(typeof(LocaleTextAssetLanguageSort), true, "DCBA")]
+    [InlineData(typeof(LocaleTextAssetVersionSort), false, "BADC")]
     public void LocaleFileComparersOrderTheFiles(Type comparer, bool ascending, string order)
     {
         var files = new List<TextAsset>
         {
             new TextAsset(@"{""locale"":""nl"",""version"":""1.2"",""metadata"":{""editor_display_name"":""Nederlands""},""localisation"":{""a"":""1""}}") {name = "A"},
             new TextAsset(@"{""locale"":""en_gb"",""version"":""1.10"",""localisation"":{""a"":""1"",""b"":""2"",""c"":""3""}}") {name = "Zulu"},
-            new TextAsset(@"{""locale"":""de"",""metadata"":{""editor_display_name"":""Deutsch""},""localisation"":{""a"":""1"",""b"":""2""}}") {name = "C"}
+            new TextAsset(@"{""locale"":""de"",""metadata"":{""editor_display_name"":""Deutsch""},""localisation"":{""a"":""1"",""b"":""2""}}") {name = "C"},
+            new TextAsset(@"{""version"":""0.1""}") {name = "D"}
         };
 
         files.Sort((IComparer<TextAsset>) Activator.CreateInstance(comparer, new object[] {ascending}));

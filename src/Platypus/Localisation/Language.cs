@@ -1,5 +1,6 @@
 using JalvaNor.Platypus.Util;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace JalvaNor.Platypus.Localisation
@@ -62,7 +63,7 @@ namespace JalvaNor.Platypus.Localisation
 
 			LanguageKeyValue lkv = keyValues.Find(value => value.Key.Equals(key));
 
-			if (lkv != null)
+			if (lkv != null && lkv.Values.Count > 0)
 			{
 				List<string> values = lkv.Values;
 
@@ -93,12 +94,8 @@ namespace JalvaNor.Platypus.Localisation
 				{ "\\\"", "\"" }
 			};
 
-			foreach (KeyValuePair<string, string> kvp in specials)
-			{
-				s = s.Replace(kvp.Key, kvp.Value);
-			}
-
-			return s;
+			// One pass, so the backslash an escaped pair gives is not read again as the start of a pair.
+			return Regex.Replace(s, @"\\[\\bfnrtv'""]", m => specials[m.Value]);
 		}
 
 		/// <summary>

@@ -84,11 +84,12 @@ namespace JalvaNor.Platypus.Localisation
 
 			JSONObject Y = new JSONObject(y.text, maxDepth: -2);
 
-			Locale _x = (X.HasField("locale")) ? new Locale(X.GetField("locale").str) : null;
+			Locale _x = (X.HasField("locale")) ? new Locale(X.GetField("locale").str) : new Locale(string.Empty, string.Empty);
 
-			Locale _y = (Y.HasField("locale")) ? new Locale(Y.GetField("locale").str) : null;
+			Locale _y = (Y.HasField("locale")) ? new Locale(Y.GetField("locale").str) : new Locale(string.Empty, string.Empty);
 
-			// Orders by language, then by country, through Locale.CompareTo.
+			// Orders by language, then by country, through Locale.CompareTo. A file without a locale
+			// counts as an empty one, so it comes first when ascending.
 			return ((!_ascending) ? _x.CompareTo(_y) * -1 : _x.CompareTo(_y));
 		}
 	}
