@@ -333,6 +333,14 @@ public class NetworkDownloadTests : IDisposable
 
         Assert.Equal("streamed", results.Single().TextAsset);
         Assert.Equal(DownloadState.COMPLETED, download.State);
+
+        // A build whose streaming assets are a URL.
+        _server.Files["/sa/data/info.txt"] = Encoding.UTF8.GetBytes("served");
+        Application.streamingAssetsPath = _server.Url + "sa";
+        var served = new StreamingAssetsDownloadObject("data/info.txt", FileType.TEXTASSET);
+        Record(served, results);
+        Run(served);
+        Assert.Equal("served", results.Last().TextAsset);
     }
 
     /// <summary> Unreachable server, missing page, no cached copy, no resource, no streaming file. </summary>

@@ -23,7 +23,8 @@ namespace JalvaNor.Platypus.Network
             }
 
             string path = string.Empty;
-            path = "file://" + StreamingAssetsPath;
+            // Some builds (Android, WebGL) already give the streaming assets as a URL.
+            path = StreamingAssetsPath.Contains( "://" ) ? StreamingAssetsPath : "file://" + StreamingAssetsPath;
 
             using( WWW www = new WWW( path ) )
             {
