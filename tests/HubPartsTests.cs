@@ -88,6 +88,11 @@ public class HubPartsTests
         Assert.True(music == audio.BackgroundPlayer && music.isPlaying && music.clip.name == "START - ambient");
         audio.StopBackgroundAudio();
         Assert.False(music.isPlaying);
+
+        var faded = audio.FadeInAudioFromResource("Sounds/Uno/5_seconds_countdown", 0.4f);
+        Assert.False(faded.isPlaying);
+        EngineHost.Run(0.2f);
+        Assert.True(faded.isPlaying && faded.volume < 0.6f);
     }
 
     [Fact]

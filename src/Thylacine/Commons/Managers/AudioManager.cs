@@ -260,7 +260,7 @@ namespace Jalvanor.Thylacine.Commons.Managers
             // runs.
             var source = InternPlayAudio(clip, true, null);
             source.volume = 1; //instant but yeah setting volume kinda instant..
-            StartCoroutine(FadeInRoutine(source, fadeDuration));
+            FadeInAudio(source, fadeDuration);
             return source;
         }
 
