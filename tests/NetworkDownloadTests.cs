@@ -15,7 +15,8 @@ using Xunit;
 
 /// <summary>
 /// A small HTTP server on a free 127.0.0.1 port. GET serves Files by path (404 otherwise; "/slow"
-/// answers only once Release is set); POST keeps the body and answers "got N chars".
+/// answers only once Release is set); POST keeps the body and answers "got N chars" (with status
+/// 500 on "/bad").
 /// </summary>
 public sealed class NetworkServer : IDisposable
 {
@@ -59,6 +60,7 @@ public sealed class NetworkServer : IDisposable
                 string text = new StreamReader(c.Request.InputStream, Encoding.UTF8).ReadToEnd();
                 Bodies.Enqueue(text);
                 body = Encoding.UTF8.GetBytes("got " + text.Length + " chars");
+                if (path == "/bad") c.Response.StatusCode = 500;
             }
             else
             {

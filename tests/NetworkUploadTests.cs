@@ -23,12 +23,12 @@ public class NetworkUploadTests : IDisposable
     }
 
     /// <summary> An upload of a file the test writes, with a name field. </summary>
-    private HttpMultipartUploadObject Upload(string name, string fileText)
+    private HttpMultipartUploadObject Upload(string name, string fileText, string page = "up")
     {
         string path = Path.Combine(Application.persistentDataPath, name + ".txt");
         File.WriteAllText(path, fileText);
         var fields = new NameValueCollection { { "player", name } };
-        return new HttpMultipartUploadObject(_server.Url + "up", fields, path, "photo", "text/plain");
+        return new HttpMultipartUploadObject(_server.Url + page, fields, path, "photo", "text/plain");
     }
 
     [Fact]
@@ -49,6 +49,20 @@ public class NetworkUploadTests : IDisposable
         Assert.Equal("got " + body.Length + " chars", upload.UploadResult);
         Assert.Equal(new[] { 4096f / 10003, 8192f / 10003, 1f, 1f }, progress);
         Assert.Equal(1, completes);
+    }
+
+    [Fact]
+    public void UploadTheServerFailsRaisesAnErrorAndNoCompletion()
+    {
+        var upload = Upload("failed", "text", "bad");
+        var log = new List<string>();
+        upload.Subscribe((o, p) => log.Add("progress"), null, (o, e) => log.Add("error"), o => log.Add("complete"));
+
+        UploadManager.CoroutineInstance.StartCoroutine(upload.Upload());
+        NetworkServer.Until(() => upload.UploadComplete);
+
+        Assert.Equal(new[] { "progress", "error" }, log);
+        Assert.Equal("", upload.UploadResult);
     }
 
     [Fact]

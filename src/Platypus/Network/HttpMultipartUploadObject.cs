@@ -114,9 +114,10 @@ namespace JalvaNor.Platypus.Network
                 requestStream.Close();
 
                 WebResponse webResponse = null;
+                string error = null;
 
-                // Errors are only logged. The upload is still marked complete, and UploadResult
-                // stays empty.
+                // An error status or a failed read is logged and raised as an upload error. The
+                // upload is still marked complete, and UploadResult stays empty.
                 try
                 {
                     webResponse = (HttpWebResponse)httpWebRequest.GetResponse();
@@ -125,12 +126,16 @@ namespace JalvaNor.Platypus.Network
                     StreamReader streamReader = new StreamReader( responseStream );
 
                     _uploadResult = streamReader.ReadToEnd();
+
+                    streamReader.Close();
+                    webResponse.Close();
                 }
 
                 catch( Exception exception )
                 {
                     Debug.LogError( "Upload file exception" );
                     Debug.LogException( exception );
+                    error = exception.Message;
 
                     if( webResponse != null )
                     {
@@ -144,12 +149,17 @@ namespace JalvaNor.Platypus.Network
                 // Set before the callbacks so handlers see UploadComplete as true.
                 _uploadComplete = true;
 
-                if( onUploadProgressUpdate != null )
+                if( error != null && onUploadError != null )
+                {
+                    onUploadError( this, error );
+                }
+
+                if( error == null && onUploadProgressUpdate != null )
                 {
                     onUploadProgressUpdate( this, 1.0f );
                 }
 
-                if( onUploadComplete != null )
+                if( error == null && onUploadComplete != null )
                 {
                     onUploadComplete( this );
                 }
