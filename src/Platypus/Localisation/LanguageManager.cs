@@ -100,11 +100,11 @@ namespace JalvaNor.Platypus.Localisation
 
 #elif UNITY_ANDROID
 
-			AndroidJavaClass jc = new AndroidJavaClass("java/util/Locale");
-
-			AndroidJavaObject jo = jc.CallStatic<AndroidJavaObject>("getDefault");
-
-			locale = jo.Call<string>("toString");
+			using (AndroidJavaClass jc = new AndroidJavaClass("java/util/Locale"))
+			using (AndroidJavaObject jo = jc.CallStatic<AndroidJavaObject>("getDefault"))
+			{
+				locale = jo.Call<string>("toString");
+			}
 
 #endif
 

@@ -163,22 +163,20 @@ namespace JalvaNor.Platypus.Network
 				    case FileType.AUDIO:
 				        // Binary types are written as raw bytes to the cache path derived from the
 				        // URL; FileMode.Create overwrites any earlier copy.
-				        System.IO.FileStream fileStream = System.IO.File.Open(DownloadManager.GetCachePath(this.Url), System.IO.FileMode.Create);
-				        System.IO.BinaryWriter binaryWriter = new System.IO.BinaryWriter(fileStream);
-
-				        binaryWriter.Write(www.bytes);
-				        binaryWriter.Close();
-				        fileStream.Close();
+				        using (System.IO.FileStream fileStream = System.IO.File.Open(DownloadManager.GetCachePath(this.Url), System.IO.FileMode.Create))
+				        using (System.IO.BinaryWriter binaryWriter = new System.IO.BinaryWriter(fileStream))
+				        {
+				            binaryWriter.Write(www.bytes);
+				        }
 				        break;
 				    case FileType.TEXTASSET:
 				        // Text is re-encoded through StreamWriter's default encoding rather than
 				        // written as the original bytes.
-				        System.IO.FileStream fileStream1 = System.IO.File.Open(DownloadManager.GetCachePath(this.Url), System.IO.FileMode.Create);
-				        System.IO.StreamWriter streamWriter = new System.IO.StreamWriter(fileStream1);
-
-				        streamWriter.Write(www.text);
-				        streamWriter.Close();
-				        fileStream1.Close();
+				        using (System.IO.FileStream fileStream1 = System.IO.File.Open(DownloadManager.GetCachePath(this.Url), System.IO.FileMode.Create))
+				        using (System.IO.StreamWriter streamWriter = new System.IO.StreamWriter(fileStream1))
+				        {
+				            streamWriter.Write(www.text);
+				        }
 				        break;
 				    default:
 				        throw new Exception("Trying to save unknown file type.");
