@@ -8,7 +8,11 @@ namespace UnityEngine
         public static int AttachCurrentThread() { return 0; }
     }
 
-    public class AndroidJavaObject { }
+    public class AndroidJavaObject : System.IDisposable
+    {
+        /// <summary> There is no Java reference to release here. </summary>
+        public void Dispose() { }
+    }
 
     public class AndroidJavaClass : AndroidJavaObject
     {

@@ -20,6 +20,7 @@ namespace JalvaNor.Raccoon.Apps.GuessWho
         {
             AndroidJNI.AttachCurrentThread();
             AndroidJavaClass multipleActivity = new AndroidJavaClass("com.unity3d.player.MultipleActivity");
+            multipleActivity.Dispose();
 
             StartCoroutine(LoadDataSet());
         }
