@@ -120,7 +120,7 @@ namespace JalvaNor.Platypus.Network
                 // upload is still marked complete, and UploadResult stays empty.
                 try
                 {
-                    webResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+                    webResponse = httpWebRequest.GetResponse();
 
                     Stream responseStream = webResponse.GetResponseStream();
                     StreamReader streamReader = new StreamReader( responseStream );

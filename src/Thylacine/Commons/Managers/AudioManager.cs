@@ -76,7 +76,7 @@ namespace Jalvanor.Thylacine.Commons.Managers
                 {
                     GameObject gameObject = new GameObject("AudioManager");
                     instance = gameObject.AddComponent(typeof(AudioManager)) as AudioManager;
-                    instance.backgroundPlayer = (object) gameObject.AddComponent(typeof (AudioSource)) as AudioSource;
+                    instance.backgroundPlayer = gameObject.AddComponent(typeof (AudioSource)) as AudioSource;
                     instance.backgroundPlayer.spatialBlend = 0f;
                     instance.backgroundPlayer.loop = true;
                     DontDestroyOnLoad(gameObject);
@@ -176,7 +176,7 @@ namespace Jalvanor.Thylacine.Commons.Managers
 
             if (clip != null)
             {
-                AudioSource audioSourceTemp = (object)instance.gameObject.AddComponent(typeof(AudioSource)) as AudioSource;
+                AudioSource audioSourceTemp = instance.gameObject.AddComponent(typeof(AudioSource)) as AudioSource;
                 SetNewClip(audioSourceTemp, clip);
                 audioSourceTemp.loop = true;
                 audioSourceTemp.Play();
@@ -404,7 +404,7 @@ namespace Jalvanor.Thylacine.Commons.Managers
             var obj = audioObjects.Find(x => x.CanBeReused);
             if (obj == null)
             {
-                AudioSource source = (object) instance.gameObject.AddComponent(typeof(AudioSource)) as AudioSource;
+                AudioSource source = instance.gameObject.AddComponent(typeof(AudioSource)) as AudioSource;
                 
                 obj = new AudioObject(source);
                 audioObjects.Add(obj);
@@ -452,7 +452,7 @@ namespace Jalvanor.Thylacine.Commons.Managers
             
             // Resources.Load needs a path relative to a Resources folder without extension; a
             // missing or non-audio asset gives null and a warning.
-            AudioClip audioClip = (object) Resources.Load(audioPath) as AudioClip;
+            AudioClip audioClip = Resources.Load(audioPath) as AudioClip;
             if (audioClip == null)
             {
                 Debug.LogWarning("AudioManager::PlayAudioFromResource - audio resource '" + audioPath + "' not found.");
