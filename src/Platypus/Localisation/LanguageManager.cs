@@ -52,7 +52,7 @@ namespace JalvaNor.Platypus.Localisation
 		/// <summary>
 		/// The merge enum for default language merging.
 		/// </summary>
-		private Language.MergeEnum defaultMergeEnum = global::JalvaNor.Platypus.Localisation.Language.MergeEnum.NONE;
+		private Language.MergeEnum defaultMergeEnum = Language.MergeEnum.NONE;
 
 		#endregion Properties
 

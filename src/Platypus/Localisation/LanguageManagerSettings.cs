@@ -40,7 +40,7 @@ namespace JalvaNor.Platypus.Localisation
 
 		[SerializeField]
 		[HideInInspector]
-		private Language.MergeEnum defaultMergeEnum = global::JalvaNor.Platypus.Localisation.Language.MergeEnum.NONE;
+		private Language.MergeEnum defaultMergeEnum = Language.MergeEnum.NONE;
 
 		[SerializeField]
 		[HideInInspector]
