@@ -76,10 +76,9 @@ public static class PelriroNavigation
     {
         // Builds a field name from the game and the scene type, e.g. Uno with "main" gives
         // "UNO_MAIN".
-        string str = game.ToString().ToUpperInvariant() + '_' + scene.ToUpperInvariant();
+        string name = game.ToString().ToUpperInvariant() + '_' + scene.ToUpperInvariant();
         // Set before the lookup, so it changes even when the lookup then fails.
-        CurrentSceneName = str;
-        string name = str;
+        CurrentSceneName = name;
         // GetField returns null when Scenes has no such field, so a game without that scene throws
         // a NullReferenceException here.
         return (string) typeof(Scenes).GetField(name).GetValue(null);
@@ -271,8 +270,7 @@ public static class PelriroNavigation
     private static string KeyWithArgsToString(string key, params string[] args)
     {
         // An empty key gives an empty message rather than a lookup.
-        string str =  !string.IsNullOrEmpty(key) ?  LanguageManager.Instance.GetLocalisedString(key).Format(args) : string.Empty;
-        return str;
+        return !string.IsNullOrEmpty(key) ?  LanguageManager.Instance.GetLocalisedString(key).Format(args) : string.Empty;
     }
 
     /// <summary>

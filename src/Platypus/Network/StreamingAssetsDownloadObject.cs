@@ -22,9 +22,8 @@ namespace JalvaNor.Platypus.Network
                 Debug.Log( "StreamingAssetsDownloadObject::Download -> Downloading '" + Url + "' from streaming assets." );
             }
 
-            string path = string.Empty;
             // Some builds (Android, WebGL) already give the streaming assets as a URL.
-            path = StreamingAssetsPath.Contains( "://" ) ? StreamingAssetsPath : "file://" + StreamingAssetsPath;
+            string path = StreamingAssetsPath.Contains( "://" ) ? StreamingAssetsPath : "file://" + StreamingAssetsPath;
 
             using( WWW www = new WWW( path ) )
             {
