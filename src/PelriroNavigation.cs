@@ -19,7 +19,7 @@ public static class PelriroNavigation
     /// </summary>
     public static string CurrentSceneName { get; private set; } = "pelriro_main";
 
-    private static string _ttl;
+    private static string _title;
 
     private static string _msg;
 
@@ -36,7 +36,7 @@ public static class PelriroNavigation
     private static string ConfirmDialogTitle
     {
         // Localised once and cached. An empty result is looked up again on the next call.
-        get { return string.IsNullOrEmpty(_ttl) ? (_ttl = LanguageManager.Instance.GetLocalisedString("msgAreYouSureTitle")) : _ttl; }
+        get { return string.IsNullOrEmpty(_title) ? (_title = LanguageManager.Instance.GetLocalisedString("msgAreYouSureTitle")) : _title; }
     }
 
     private static string ConfirmDialogMessage

@@ -48,9 +48,9 @@ namespace JalvaNor.Platypus.Localisation
 		/// </summary>
 		public int CountLocalisedString(string key)
 		{
-			LanguageKeyValue lvk = keyValues.Find(value => value.Key.Equals(key));
+			LanguageKeyValue lkv = keyValues.Find(value => value.Key.Equals(key));
 
-			return ((lvk != null) ? lvk.Values.Count : 0);
+			return ((lkv != null) ? lkv.Values.Count : 0);
 		}
 
 		/// <summary>

@@ -141,9 +141,9 @@ namespace JalvaNor.Platypus.Localisation
 					}
 
 
-					foreach (TextAsset localeTextAssets in LanguageManagerSettings.IncludedLocaleTextAssets)
+					foreach (TextAsset localeTextAsset in LanguageManagerSettings.IncludedLocaleTextAssets)
 					{
-						instance.LoadLanguage(localeTextAssets, instance.defaultMergeEnum);
+						instance.LoadLanguage(localeTextAsset, instance.defaultMergeEnum);
 					}
 				}
 

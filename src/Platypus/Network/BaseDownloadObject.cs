@@ -172,8 +172,8 @@ namespace JalvaNor.Platypus.Network
 				    case FileType.TEXTASSET:
 				        // Text is re-encoded through StreamWriter's default encoding rather than
 				        // written as the original bytes.
-				        using (System.IO.FileStream fileStream1 = System.IO.File.Open(DownloadManager.GetCachePath(this.Url), System.IO.FileMode.Create))
-				        using (System.IO.StreamWriter streamWriter = new System.IO.StreamWriter(fileStream1))
+				        using (System.IO.FileStream fileStream = System.IO.File.Open(DownloadManager.GetCachePath(this.Url), System.IO.FileMode.Create))
+				        using (System.IO.StreamWriter streamWriter = new System.IO.StreamWriter(fileStream))
 				        {
 				            streamWriter.Write(www.text);
 				        }
