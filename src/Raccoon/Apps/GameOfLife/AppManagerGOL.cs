@@ -60,7 +60,7 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
             };
             // The localised text acts as a composite format, and {0} becomes the player's 1-based
             // position; with two players already listed, it receives "3".
-            player.Name = GetValue(player.Name, new[] { (playersData.Count + 1).ToString() });
+            player.Name = FormatString(player.Name, new[] { (playersData.Count + 1).ToString() });
 
             // The result can be ignored because the colour was just picked from the unused ones.
             AddPlayer(player);
@@ -68,7 +68,7 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
             return player;
         }
 
-        string GetValue(string str, string[] args)
+        string FormatString(string str, string[] args)
         {
             string format = str;
             System.Text.StringBuilder builder = new System.Text.StringBuilder();

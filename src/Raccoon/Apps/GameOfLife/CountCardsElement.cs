@@ -22,17 +22,17 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
         [SerializeField]
         private int cardValue;
 
-        private bool _volumeChanged;
+        private bool _counterChanged;
         private int _counterValue;
         private int CounterValue
         {
             get => _counterValue;
             set
             {
-                // _volumeChanged is true only when the requested value was already in range. At 4,
+                // _counterChanged is true only when the requested value was already in range. At 4,
                 // adding one asks for 5, stays 4 and reports nothing.
                 _counterValue = Mathf.Clamp(value, 0, 4);
-                _volumeChanged = _counterValue == value;
+                _counterChanged = _counterValue == value;
             }
         }
 
@@ -87,7 +87,7 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
         {
             this.CounterValue += 1;
             this.counterLabel.text = CounterValue.ToString();
-            if (_volumeChanged)
+            if (_counterChanged)
                 onValueChanged?.Invoke(cardValue);
         }
 
@@ -96,7 +96,7 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
             this.CounterValue -= 1;
             this.counterLabel.text = CounterValue.ToString();
             // The negative value lowers the score by the same amount an increment raised it.
-            if (_volumeChanged)
+            if (_counterChanged)
                 onValueChanged?.Invoke(-cardValue);
         }
     }

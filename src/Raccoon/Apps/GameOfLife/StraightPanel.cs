@@ -66,9 +66,9 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
             StoryText.SetKey(data.StoryKey);
             // Colours the card for the player whose turn it is, so currentPlayerIndex must be a
             // valid index when this runs.
-            PlayerColor currentPlayer = AppManagerGOL.Instance.PlayersData[GameManager.currentPlayerIndex].CarColor;
+            PlayerColor currentPlayerColor = AppManagerGOL.Instance.PlayersData[GameManager.currentPlayerIndex].CarColor;
 
-            Color color = AppManagerGOL.PlayerColorColor(currentPlayer);
+            Color color = AppManagerGOL.PlayerColorColor(currentPlayerColor);
             plusImage.color = color;
             minusImage.color = color;
             AddedCards.color = color;

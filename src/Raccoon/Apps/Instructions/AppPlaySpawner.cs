@@ -56,10 +56,10 @@ namespace JalvaNor.Raccoon.Apps.Instructions
         /// </summary>
         private void SpawnAppPlay()
         {
-            AppPlayPanel newTransform = Instantiate(AppPlay);
+            AppPlayPanel newAppPlay = Instantiate(AppPlay);
             // Passing false keeps the prefab's local layout instead of its world position.
-            newTransform.transform.SetParent(_wizardContainer, false);
-            newTransform.transform.localPosition = Vector3.zero;
+            newAppPlay.transform.SetParent(_wizardContainer, false);
+            newAppPlay.transform.localPosition = Vector3.zero;
         }
     }
 }

@@ -134,12 +134,12 @@ namespace JalvaNor.Raccoon.Apps.Monopoly
 
             // Minimum draws between two DEAL cards: four per player, capped at 16. For example, 3
             // players gives 12 and 5 players gives 16.
-            int noteasypotatoes = Mathf.Clamp((Players.Count * 4), 0, 16); //dont spawn too close in time
+            int minCardsBetweenDeals = Mathf.Clamp((Players.Count * 4), 0, 16); //dont spawn too close in time
 
             // A card is skipped while its weight is above the current round, while it needs more
             // players than are seated, or while it is a DEAL card drawn too soon after the last
             // one.
-            while (card.Weight > _currentRound || card.MinPlayers > Players.Count || (card.Type == CardType.DEAL && _cardsSinceLastAuction < noteasypotatoes))
+            while (card.Weight > _currentRound || card.MinPlayers > Players.Count || (card.Type == CardType.DEAL && _cardsSinceLastAuction < minCardsBetweenDeals))
             {
                 // The skipped card moves to the end, so the next candidate slides into the same
                 // index.

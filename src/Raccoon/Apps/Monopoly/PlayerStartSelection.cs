@@ -99,10 +99,10 @@ namespace JalvaNor.Raccoon.Apps.Monopoly
             NavigationManager.Instance.History.RemoveAt(NavigationManager.Instance.History.Count - 1);
             NavigationManager.Instance.History.Add("monopoly_gameScreen");
 
-            var stuff = SceneManager.LoadSceneAsync("monopoly_gameScreen");
+            var loadOperation = SceneManager.LoadSceneAsync("monopoly_gameScreen");
             // The game scene loads in the background but is held until the winner is shown and the
             // display delay has passed.
-            stuff.allowSceneActivation = false;
+            loadOperation.allowSceneActivation = false;
 
             while (!_sunbeams.activeSelf)
             {
@@ -111,7 +111,7 @@ namespace JalvaNor.Raccoon.Apps.Monopoly
 
             yield return new WaitForSeconds(_delayShowSel);
 
-            stuff.allowSceneActivation = true;
+            loadOperation.allowSceneActivation = true;
 
         }
 

@@ -34,7 +34,7 @@ namespace JalvaNor.Raccoon.Apps.Phase10
         
 
         private readonly static Color Gray = new Color(0.35f, 0.35f, 0.35f);
-        private readonly static Color Purple = new Color(0.9f, 0.07f, 0.16f);
+        private readonly static Color Red = new Color(0.9f, 0.07f, 0.16f);
 
         [SerializeField] private GameObject _nextPhase;
 
@@ -85,7 +85,7 @@ namespace JalvaNor.Raccoon.Apps.Phase10
         public bool ScoreSetterTextBorder
         {
             // False gives the red highlight, true the gray one.
-            set { _scoreSetterTextBorder.color = (!value) ? Purple : Gray; }
+            set { _scoreSetterTextBorder.color = (!value) ? Red : Gray; }
         }
 
         private bool ShowNextPhase

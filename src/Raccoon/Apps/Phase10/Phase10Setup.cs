@@ -86,7 +86,7 @@ namespace JalvaNor.Raccoon.Apps.Phase10
         {
             // Counts filled slots, not entered text, so the index passed in must be unique per
             // input field.
-            ToggleButtons(Players.Count(butt => butt != null) >= MinimumPlayerCount);
+            ToggleButtons(Players.Count(p => p != null) >= MinimumPlayerCount);
         }
 
         private void ToggleButtons(bool state)

@@ -99,7 +99,7 @@ namespace JalvaNor.Raccoon.Apps.Pictionary
             iTween.ScaleFrom(_wheel, iTween.Hash("scale", Vector3.one * 0.99f, "time", 0.25f, "easeType", iTween.EaseType.easeOutCirc));
         }
 
-        private IEnumerator ShowMission(ActionType randIndex, string localeKey, float delay)
+        private IEnumerator ShowMission(ActionType type, string localeKey, float delay)
         {
             yield return new WaitForSeconds(delay);
 
@@ -107,7 +107,7 @@ namespace JalvaNor.Raccoon.Apps.Pictionary
             // Spinning is only cleared here, after the mission is shown, rather than when the
             // rotation ends.
             _spinning = false;
-            _missionView.ShowMission(randIndex, localeKey);
+            _missionView.ShowMission(type, localeKey);
             _timer.SetSliderValues(_actionType);
             _timer.ShowTimer();
             // The tick coroutine loops forever, so it must be stopped here or the ticks keep

@@ -81,31 +81,31 @@ namespace JalvaNor.Raccoon.Apps.Twister
 
         private void SetBackground(TwisterColor color)
         {
-            Sprite randSprite = null;
+            Sprite backgroundSprite = null;
             // A colour outside the four cases leaves the sprite null and the tint clear.
             Color c = Color.clear;
 
             switch (color)
             {
                 case TwisterColor.Red:
-                    randSprite = _redBg;
+                    backgroundSprite = _redBg;
                     c = _redColor;
                     break;
                 case TwisterColor.Blue:
-                    randSprite = _blueBg;
+                    backgroundSprite = _blueBg;
                     c = _blueColor;
                     break;
                 case TwisterColor.Green:
-                    randSprite = _greenBg;
+                    backgroundSprite = _greenBg;
                     c = _greenColor;
                     break;
                 case TwisterColor.Yellow:
-                    randSprite = _yellowBg;
+                    backgroundSprite = _yellowBg;
                     c = _yellowColor;
                     break;
             }
 
-            _backgroundImage.sprite = randSprite;
+            _backgroundImage.sprite = backgroundSprite;
             _colorBg.color = c;
         }
 
