@@ -657,7 +657,7 @@ public class GameOfLifeTests
         Assert.Equal(new Vector2(0.1f, 0.9f), filter.mesh.uv[4]);
 
         var data = ScriptableObject.CreateInstance<StoryDataContainer>();
-        typeof(StoryDataContainer).GetMethod("Derp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(data, null);
+        typeof(StoryDataContainer).GetMethod("GenerateForkData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(data, null);
         var fork = data.RandomForkData;
         Assert.Equal(10, F<List<ForkDirection>>(data, "ForkDatas").Count);
         Assert.Matches("^gLocation[0-9]$", fork.LeftLocationKey);

@@ -49,7 +49,7 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
         /// gProfession0 to gProfession9.
         /// </summary>
         [ContextMenu("derp")]
-        private void Derp()
+        private void GenerateForkData()
         {
             ForkDatas = new List<ForkDirection>();
             for(int i = 0; i < 10; i++)
