@@ -68,9 +68,8 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
             return player;
         }
 
-        string FormatString(string str, string[] args)
+        string FormatString(string format, string[] args)
         {
-            string format = str;
             System.Text.StringBuilder builder = new System.Text.StringBuilder();
             // The string array binds as the params argument, so {0} reads args[0].
             builder.AppendFormat(format, args);
@@ -79,9 +78,7 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
 
         public bool RemovePlayer(CharacterData player)
         {
-            bool worked = playersData.Remove(player);
-
-            return worked;
+            return playersData.Remove(player);
         }
 
         public void ClearPlayers()

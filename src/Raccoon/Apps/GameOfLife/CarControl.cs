@@ -71,9 +71,8 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
 
         public void SetColor(PlayerColor color)
         {
-            var whiteCarSprite = _whiteCarSprite;
             _carSprite.color = AppManagerGOL.PlayerColorColor(color);
-            _carSprite.sprite = whiteCarSprite;
+            _carSprite.sprite = _whiteCarSprite;
         }
 
         private void SetPegs(PegType[] pegTypes)

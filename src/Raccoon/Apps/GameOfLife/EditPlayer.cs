@@ -198,10 +198,8 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
         {
             _editName.text = _currentPlayer.Name;
             
-            Sprite carSprite = _disabledCar;
-
             _carImage.color = AppManagerGOL.PlayerColorColor( _currentPlayer.CarColor );
-            _carImage.sprite = carSprite;
+            _carImage.sprite = _disabledCar;
             
             for (int i = 0; i < 6; i++)
             {
