@@ -6,14 +6,14 @@ namespace JalvaNor.Raccoon.Apps.GameOfLife
 		
 		protected void OnEnable()
 		{
-			 // -1 keeps the screen awake while this scene runs; -2 on disable restores the system
-			 // sleep setting.
-			 Screen.sleepTimeout = -1;
+			 // NeverSleep keeps the screen awake while this scene runs; SystemSetting on disable
+			 // restores the system sleep setting.
+			 Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		}
 		
 		protected void OnDisable()
 		{
-			 Screen.sleepTimeout = -2;
+			 Screen.sleepTimeout = SleepTimeout.SystemSetting;
 		}
 		
 		// Call this to reload current scene

@@ -88,8 +88,8 @@ namespace JalvaNor.Raccoon.Apps.Pictionary
             _spinning = true;
 
             // The upper bound is exclusive, so this gives 0 to 4 and covers every ActionType
-            // value. The value 5 has to track the enum size.
-            var randomActionIndex = UnityEngine.Random.Range(0, 5);
+            // value. LocaleActionRange has to track the enum size.
+            var randomActionIndex = UnityEngine.Random.Range(0, LocaleActionRange);
             _actionType = (ActionType)randomActionIndex;
             SpinTo((ActionType)randomActionIndex, 2);
             // The 2.3 s delay is a little longer than the 2 s spin, so the mission appears once
