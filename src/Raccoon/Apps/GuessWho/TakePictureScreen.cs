@@ -225,7 +225,7 @@ namespace JalvaNor.Raccoon.Apps.GuessWho {
             Debug.Log("--Got new texture.");
             // The width is fixed at 1.5 and the height follows the aspect ratio. For example,
             // 1200x800 gives 1.5, so the scale is (1.5, 1, 1).
-            float newSize = (float)(1f * texture.width / texture.height);
+            float newSize = 1f * texture.width / texture.height;
             quad.transform.localRotation = Quaternion.identity;
             quad.transform.localScale = new Vector3(1.5f, (1.5f / newSize), 1f);
 
