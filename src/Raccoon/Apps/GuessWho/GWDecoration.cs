@@ -52,13 +52,11 @@ namespace JalvaNor.Raccoon.Apps.GuessWho {
         /// Uses local values so the decoration restores relative to its container.
         /// </summary>
         public DecorationData GetDecorationData () {
-            DecorationData data = new DecorationData(_decorationSprites) {
+            return new DecorationData(_decorationSprites) {
                 LocalPosition = transform.localPosition,
                 LocalRotation = transform.localRotation,
                 LocalScale = transform.localScale.x,
             };
-
-            return data;
         }
 
         public void OnPointerUp(PointerEventData eventData) {
