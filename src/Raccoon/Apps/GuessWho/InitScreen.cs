@@ -27,26 +27,26 @@ namespace JalvaNor.Raccoon.Apps.GuessWho
 
         private IEnumerator LoadDataSet()
         {
-            string uriOfDatasetInObb = Application.streamingAssetsPath + "/QCAR/P1303006_Guess_Who_HD_Cards.xml";
-            string uriOfDatasetInObb2 = Application.streamingAssetsPath + "/QCAR/P1303006_Guess_Who_HD_Cards.dat";
-            WWW www = new WWW(uriOfDatasetInObb);
-            WWW www2 = new WWW(uriOfDatasetInObb2);
+            string uriOfDatasetXmlInObb = Application.streamingAssetsPath + "/QCAR/P1303006_Guess_Who_HD_Cards.xml";
+            string uriOfDatasetDatInObb = Application.streamingAssetsPath + "/QCAR/P1303006_Guess_Who_HD_Cards.dat";
+            WWW xmlDownload = new WWW(uriOfDatasetXmlInObb);
+            WWW datDownload = new WWW(uriOfDatasetDatInObb);
 
 
-            Debug.Log("loading from: " + uriOfDatasetInObb);
+            Debug.Log("loading from: " + uriOfDatasetXmlInObb);
             // Both requests are already running, so waiting on each in turn finishes once both are
             // done.
-            yield return www;
-            yield return www2;
+            yield return xmlDownload;
+            yield return datDownload;
             // The folder must exist before the files are written into it.
             if (!System.IO.Directory.Exists(Application.persistentDataPath + "/QCAR"))
             {
                 System.IO.Directory.CreateDirectory(Application.persistentDataPath + "/QCAR");
             }
-            System.IO.File.WriteAllBytes(Application.persistentDataPath + "/QCAR/P1303006_Guess_Who_HD_Cards.xml", www.bytes);
-            System.IO.File.WriteAllBytes(Application.persistentDataPath + "/QCAR/P1303006_Guess_Who_HD_Cards.dat", www2.bytes);
-            www.Dispose();
-            www2.Dispose();
+            System.IO.File.WriteAllBytes(Application.persistentDataPath + "/QCAR/P1303006_Guess_Who_HD_Cards.xml", xmlDownload.bytes);
+            System.IO.File.WriteAllBytes(Application.persistentDataPath + "/QCAR/P1303006_Guess_Who_HD_Cards.dat", datDownload.bytes);
+            xmlDownload.Dispose();
+            datDownload.Dispose();
             // Scene index 1 is loaded only after both files are written.
             Application.LoadLevel(1);
         }

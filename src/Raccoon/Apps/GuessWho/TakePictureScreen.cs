@@ -62,25 +62,25 @@ namespace JalvaNor.Raccoon.Apps.GuessWho {
             AudioManager.Instance.PlayAudioFromResource("Sounds/-camera-slr-autowind-shot_cropped");
 
             Vuforia.CameraDevice cam = Vuforia.CameraDevice.Instance;
-            Vuforia.Image test = cam.GetCameraImage(m_PixelFormat);
+            Vuforia.Image cameraImage = cam.GetCameraImage(m_PixelFormat);
 
             // The result is null while no frame in this format is available, for example before
             // the first update has registered it.
-            if(test == null) {
+            if(cameraImage == null) {
                 Debug.Log(m_PixelFormat + " image is not available yet");
             }
             else {
                 // The texture is sized to the camera image and has a 24-bit depth buffer.
-                RenderTexture rt = new RenderTexture(test.Width, test.Height, 24);
+                RenderTexture rt = new RenderTexture(cameraImage.Width, cameraImage.Height, 24);
 
                 VuforiaCamera.targetTexture = rt;
                 // The camera view is rendered into rt, so the snapshot shows what the Vuforia
                 // camera renders, not the raw camera image.
                 VuforiaCamera.Render();
 
-                Debug.Log("setting snap to W" + test.Width + " H" + test.Height);
+                Debug.Log("setting snap to W" + cameraImage.Width + " H" + cameraImage.Height);
 
-                Texture2D tex = new Texture2D(test.Width, test.Height);
+                Texture2D tex = new Texture2D(cameraImage.Width, cameraImage.Height);
 
                 // ReadPixels reads from the active render texture, so this must be set before it.
                 RenderTexture.active = rt;
@@ -147,10 +147,10 @@ namespace JalvaNor.Raccoon.Apps.GuessWho {
         /*Callback image picker. Stops Vuforia and opens the image picker for photoroll images.
         receives a filepath as soon as the picker is done.*/
         public void OpenPhotoRoll(Button sender) {
-            CameraDevice ds = Vuforia.CameraDevice.Instance;
+            CameraDevice cameraDevice = Vuforia.CameraDevice.Instance;
             // The camera stays stopped while the picker is open. HandleimagePickerCancelledEvent
             // starts it again.
-            ds.Stop();
+            cameraDevice.Stop();
             _fromPhotoroll = true;
             loader.SetActive(true);
             AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
@@ -204,8 +204,8 @@ namespace JalvaNor.Raccoon.Apps.GuessWho {
 
         void HandleimagePickerCancelledEvent() {
 
-            CameraDevice ds1 = Vuforia.CameraDevice.Instance;
-            ds1.Start();
+            CameraDevice cameraDevice = Vuforia.CameraDevice.Instance;
+            cameraDevice.Start();
             _fromPhotoroll = false;
             Debug.Log("Image picker cancelled");
             // The quad and loader go back to their state from before the picker was opened.
@@ -225,9 +225,9 @@ namespace JalvaNor.Raccoon.Apps.GuessWho {
             Debug.Log("--Got new texture.");
             // The width is fixed at 1.5 and the height follows the aspect ratio. For example,
             // 1200x800 gives 1.5, so the scale is (1.5, 1, 1).
-            float newSize = 1f * texture.width / texture.height;
+            float aspectRatio = 1f * texture.width / texture.height;
             quad.transform.localRotation = Quaternion.identity;
-            quad.transform.localScale = new Vector3(1.5f, (1.5f / newSize), 1f);
+            quad.transform.localScale = new Vector3(1.5f, (1.5f / aspectRatio), 1f);
 
             quad.GetComponent<Renderer>().material.mainTexture = texture;
 
