@@ -188,7 +188,7 @@ namespace JalvaNor.Raccoon.Apps.GuessWho {
                 yield break;
             }
             www.LoadImageIntoTexture(tex);
-            HandleHandleEceteraTextureDelegatedel(tex);
+            HandleTextureLoaded(tex);
         }
 
         void HandleimagePickerChoseImageEvent(string obj) {
@@ -220,7 +220,7 @@ namespace JalvaNor.Raccoon.Apps.GuessWho {
 
         /*Called once the image has been loaded. Sets the texture of the picture quad according to its
         aspect ratio, and moves on to the next scene.*/
-        void HandleHandleEceteraTextureDelegatedel(Texture2D texture) {
+        void HandleTextureLoaded(Texture2D texture) {
             Screen.fullScreen = true;
             Debug.Log("--Got new texture.");
             // The width is fixed at 1.5 and the height follows the aspect ratio. For example,
