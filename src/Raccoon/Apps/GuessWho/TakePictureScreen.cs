@@ -214,7 +214,7 @@ namespace JalvaNor.Raccoon.Apps.GuessWho {
             loader.SetActive(false);
         }
 
-        void HandleHandleEceteraTextureFailedDelegateerrorDel(string error) {
+        void HandleTextureLoadFailed(string error) {
             Debug.Log("ERROR : " + error);
         }
 
